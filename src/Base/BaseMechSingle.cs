@@ -1,4 +1,3 @@
-using DRAVEVIO.Robotics.Controllers.Discovery;
 using DRAVEVIO.Robotics.Controllers;
 
 namespace DRAVEVIO.Robotics.EPS.Base

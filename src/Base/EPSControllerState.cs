@@ -1,4 +1,3 @@
-using DRAVEVIO.Robotics.Controllers.EventLogDomain;
 
 namespace DRAVEVIO.Robotics.EPS.Base
 {

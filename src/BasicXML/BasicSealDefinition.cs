@@ -11,6 +11,7 @@ using System.Reflection;
 
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIOInternal.GUISupport;
+using DRAVEVIO.Robotics.EPS.Base;
 
 namespace DRAVEVIO.Robotics.EPS.BasicXML
 {

@@ -1,7 +1,5 @@
 using System;
 using DRAVEVIO.Robotics.Controllers.FileSystemDomain;
-using DRAVEVIO.Robotics.Controllers.Discovery;
-using DRAVEVIO.Robotics.Controllers.UserDomain;
 using DRAVEVIO.Robotics.Controllers;
 using System.Security;
 using System.Security.Permissions;

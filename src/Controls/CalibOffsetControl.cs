@@ -1,6 +1,6 @@
 using System;
 using DRAVEVIO.Robotics.EPS.BasicXML.Calibration;
-using DRAVEVIO.Robotics.EPS.EPS_Wizard.Properties;
+using EPS_Wizard.Properties;
 
 namespace DRAVEVIO.Robotics.EPS.Controls
 {

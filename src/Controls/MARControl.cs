@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.EPS.BasicXML;
 using System.Drawing;
-using DRAVEVIO.Robotics.EPS.EPS_Wizard.Properties;
+using EPS_Wizard.Properties;
 
 
 namespace DRAVEVIO.Robotics.EPS.Controls

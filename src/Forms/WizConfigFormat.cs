@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.EPS.BasicXML;
-using DRAVEVIO.Robotics.EPS.Exceptions;
 using DRAVEVIO.Robotics.EPS.Controls;
 using System.Xml.Schema;
 

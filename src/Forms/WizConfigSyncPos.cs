@@ -5,9 +5,7 @@ using WizardBase;
 using DRAVEVIO.Robotics.EPS.Controls;
 using DRAVEVIO.Robotics.EPS.Base;
 using DRAVEVIO.Robotics.EPS.BasicXML;
-using DRAVEVIO.Robotics.Controllers.IOSystemDomain;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
-using DRAVEVIO.Robotics.Controllers.PC;
 using EPS_Wizard.Properties;
 
 namespace DRAVEVIO.Robotics.EPS.Forms

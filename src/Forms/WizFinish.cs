@@ -1,6 +1,5 @@
 using DRAVEVIO.Robotics.EPS.Base;
 using DRAVEVIO.Robotics.EPS.Components;
-using DRAVEVIO.Robotics.EPS.Drive;
 using DRAVEVIO.Robotics.Controllers.FileSystemDomain;
 using System.IO;
 using System.Windows.Forms;

@@ -1,6 +1,6 @@
 using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.EPS.Base;
-using DRAVEVIO.Robotics.EPS.Drive;
+using DRAVEVIO.Robotics.EPS.Manager;
 using System;
 using System.Windows.Forms;
 using EPS_Wizard;
