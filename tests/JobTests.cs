@@ -22,6 +22,7 @@ namespace EPS_Wizard.Tests
 		public void StartOpensTheWizardOnWizStartWithTheVersionAndCancelCloses()
 		{
 			string page = null, version = null;
+			string[] pages = null;
 			using (new Cell())
 			using (var modal = new Modal())
 			{
@@ -29,12 +30,14 @@ namespace EPS_Wizard.Tests
 				{
 					page = wizard.CurrentPage.Name;
 					version = Modal.Get<Label>(wizard.CurrentPage, "lblVersion").Text;
+					pages = Modal.Get<Panel>(wizard, "pnlPage").Controls.Cast<Control>().Select(c => c.Name).ToArray();
 					Modal.Get<Button>(wizard, "btnCancel").PerformClick();
 					return true;
 				};
 				EPSWizardAddin.AddinMain();
 			}
 			Assert.Equal("WizStart", page);
+			Assert.Equal(new[] { "WizStart", "WizSelectedController", "WizConfigFormat", "WizSelectMechUnit", "WizConfigMAR", "WizConfigOSR", "WizConfigSyncPos", "WizConfigCalibOffsets", "WizFinish" }, pages);
 			Assert.Equal(typeof(EPSWizardAddin).Assembly.GetName().Version.ToString(), version);
 			Assert.Null(DefaultWizard.Instance);
 		}
