@@ -257,6 +257,8 @@ namespace EPS_Wizard.Tests
 				session.GoTo("WizConfigOSR");
 				session.Get<CheckBox>("chkSoftServo").Checked = true;
 				session.Next();
+				session.Click("btnBack");
+				Assert.Equal("WizConfigOSR", session.Page.Name);
 				OSRCollection osrs = session.Data.BasicEPSConfigData.OSRData.OSRs;
 				Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, osrs.Cast<OSR>().Select(o => o.JointID).OrderBy(i => i));
 				Assert.Equal(new[] { -90, 110 }, new[] { osrs.GetByJointId(2).LowerLimit, osrs.GetByJointId(2).UpperLimit });
