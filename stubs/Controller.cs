@@ -71,10 +71,15 @@ namespace DRAVEVIO.Robotics.Controllers
 		internal string Url { get; private set; }
 		internal UserInfo User { get; private set; }
 
-		private string Setting(string key)
+		private void CheckDisposed()
 		{
 			if (disposed)
 				throw new ObjectDisposedException("Controller");
+		}
+
+		private string Setting(string key)
+		{
+			CheckDisposed();
 			return VirtualControllerFiles.Setting(Url, key);
 		}
 
@@ -91,16 +96,16 @@ namespace DRAVEVIO.Robotics.Controllers
 			{
 				if (configuration == null)
 				{
-					Setting("Name");
+					CheckDisposed();
 					configuration = new ConfigurationDatabase(Url);
 				}
 				return configuration;
 			}
 		}
 
-		public MotionSystem MotionSystem { get { Setting("Name"); return new MotionSystem(this); } }
-		public FileSystem FileSystem { get { Setting("Name"); return new FileSystem(Url); } }
-		public UserAuthorizationSystem AuthenticationSystem { get { Setting("Name"); return new UserAuthorizationSystem(this); } }
+		public MotionSystem MotionSystem { get { CheckDisposed(); return new MotionSystem(this); } }
+		public FileSystem FileSystem { get { CheckDisposed(); return new FileSystem(Url); } }
+		public UserAuthorizationSystem AuthenticationSystem { get { CheckDisposed(); return new UserAuthorizationSystem(this); } }
 
 		/// <summary>
 		/// Succeeds only for controller.txt's User with its Password.
