@@ -72,6 +72,9 @@ namespace EPS_Wizard.Tests
 				session.GoTo("WizConfigFormat");
 				Assert.True(modal.Saw("EPS Wizard - Select Controller: EPS Wizard requires the executing user"));
 				Assert.False(session.Data.SafetyGrantOk);
+				session.Select("ROB_1");
+				Assert.True(session.Page.NextButton);
+				Assert.False(session.Get<Button>("btnLoadFromFile").Enabled || session.Get<Button>("btnFromController").Enabled || session.Get<Button>("btnRestoreFromFile").Enabled);
 			}
 		}
 
@@ -173,6 +176,8 @@ namespace EPS_Wizard.Tests
 					session.Click("btnLoadFromFile");
 					Assert.Equal(36, session.Data.BasicEPSConfigData.SyncCheckData.Cycle);
 					Assert.False(session.Get<MechUnitListControl>("mechUnitListControl").Enabled);
+					session.Click("btnLoadFromFile");
+					Assert.Single(session.Data.BasicEPSConfigData.MechUnitData.MechSingleUnits);
 				}
 			}
 			File.Delete(file);
@@ -218,10 +223,15 @@ namespace EPS_Wizard.Tests
 					session.Select("ROB_1");
 					modal.FileName = file;
 					session.Click("btnRestoreFromFile");
+					// A controller that is no longer reachable gets the failure alone.
+					session.Data.Controller.Dispose();
+					session.Click("btnRestoreFromFile");
 				}
 				var seal = new System.Xml.XmlDocument();
 				seal.Load(file);
 				Assert.True(modal.Saw(seal.DocumentElement.GetAttribute("CheckSumReadBack")));
+				Assert.True(modal.Saw("Failed to restart the controller"));
+				Assert.Equal(1, modal.Shown.Count(s => s.Contains("Download to Controller Complete")));
 				Assert.Equal(File.ReadAllText(file), File.ReadAllText(cell.Psc("psc_user_1.sxml")));
 				File.Delete(file);
 			}
@@ -244,6 +254,31 @@ namespace EPS_Wizard.Tests
 				Assert.Equal(new[] { 1, 1, -180, 180 }, new[] { set.OutputID, range.JointID, range.LowerLimit, range.UpperLimit });
 				Assert.Equal(0, session.Data.BasicEPSConfigData.MonitoringData.JointRangeMonitor.ValueSets[1].OutputID);
 			}
+		}
+
+		[Fact]
+		public void InvertedOutputLoadedIntoANewSelectionIsKept()
+		{
+			string file = Path.GetTempFileName();
+			using (new Cell())
+			using (var modal = new Modal())
+			using (var session = new Session())
+			{
+				session.Configure("ROB_1");
+				session.Get<CheckBox>("chkInvertOutput1").Checked = true;
+				session.Next();
+				session.Data.BasicEPSConfigData.GenerateUnsealedFile(file);
+				session.Click("btnBack");
+				session.Click("btnBack");
+				session.Select("ROB_1");
+				modal.FileName = file;
+				session.Click("btnLoadFromFile");
+				session.Next();
+				Assert.True(session.Get<CheckBox>("chkInvertOutput1").Checked);
+				session.Next();
+				Assert.False(session.Data.BasicEPSConfigData.MonitoringData.JointRangeMonitor.ValueSets[0].AllowInside);
+			}
+			File.Delete(file);
 		}
 
 		[Fact]
@@ -277,7 +312,7 @@ namespace EPS_Wizard.Tests
 				session.Click("btnGetSyncPos");
 				session.Next();
 				SyncPositionCollection positions = session.Data.BasicEPSConfigData.SyncCheckData.SyncPositions;
-				Assert.Equal(new[] { 10.5f, -90f, 1250.5f }, new[] { 1, 6, 7 }.Select(id => positions.GetByJointId(id).JointValue));
+				Assert.Equal(new[] { 10.5f, -20.25f, -90f, 1250.5f }, new[] { 1, 2, 6, 7 }.Select(id => positions.GetByJointId(id).JointValue));
 				Assert.Equal(12, session.Data.BasicEPSConfigData.SyncCheckData.Cycle);
 			}
 		}
@@ -296,6 +331,10 @@ namespace EPS_Wizard.Tests
 				MotorCalibCollection offsets = session.Data.MotorCalibData.MotorCalibrations;
 				Assert.Equal(new[] { 0.4512f, 3.3016f, 2.8451f }, new[] { 1, 5, 7 }.Select(id => offsets.ByJointId(id).CalibrationOffset));
 				Assert.True(session.Get<CheckBox>("chkEnable").Checked);
+				// A read that fails, here on a lost connection, puts the earlier offsets back.
+				session.Data.Controller.Dispose();
+				session.Click("buttonGetFromController");
+				Assert.Equal(new[] { true, true }, new[] { 1, 7 }.Select(id => offsets.ByJointId(id).Enabled));
 				session.Get<CheckBox>("chkEnable").Checked = false;
 				Assert.False(session.Data.DownloadMotorCalibrationData);
 			}

@@ -2,11 +2,13 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using DRAVEVIO.Robotics.EPS;
 using DRAVEVIO.Robotics.EPS.Base;
 using DRAVEVIO.Robotics.EPS.Basic;
 using DRAVEVIO.Robotics.EPS.BasicXML;
 using DRAVEVIO.Robotics.EPS.BasicXML.Calibration;
+using DRAVEVIO.Robotics.EPS.Controls;
 using Xunit;
 
 namespace EPS_Wizard.Tests
@@ -288,6 +290,59 @@ namespace EPS_Wizard.Tests
 			data.SyncCheckData.Cycle = 13;
 			seal.GenerateSealCheckSum();
 			Assert.NotEqual(first, seal.CheckSum);
+		}
+
+		[Fact]
+		public void SealKeepsEverySingleUnitWhenTheFirstHasAnIndependentAxis()
+		{
+			var data = new BasicSafetyControllerData(EPSType.Basic, "1.0.0", "1.1.0", "Cell1", "Operator", 0);
+			data.MechUnitData.MechRobotUnit = new MechRobot("ROB_1", 6, IndependentAxisType.None);
+			data.MechUnitData.MechSingleUnits.Add(new MechSingle("STN_1", MechSingleType.FREE_ROT, 1, IndependentAxisType.Axis_1));
+			data.MechUnitData.MechSingleUnits.Add(Single("TRACK_1"));
+			new BasicSealDefinition { BasicSafetyData = data }.GenerateSealCheckSum();
+			Assert.Equal(new[] { "STN_1", "TRACK_1" }, data.MechUnitData.MechSingleUnits.Cast<MechSingle>().Select(s => s.Name));
+		}
+
+		[Fact]
+		public void RobotJointLimitKeepsTheLockedAxisArgument()
+		{
+			Assert.True(new RobotJointLimit(4, 1f, -1f, true).LockedAxis);
+			Assert.True(new RobotJointLimit(4, 1f, -1f, true, false).LockedAxis);
+		}
+
+		[Fact]
+		public void SyncCheckInHardwareModeWritesThePreWarning()
+		{
+			var writer = new StringWriter();
+			new System.Xml.Serialization.XmlSerializer(typeof(SyncCheckDefinition)).Serialize(writer, new SyncCheckDefinition(24, false, 3, false, false));
+			Assert.Contains("PreWarning=\"3\"", writer.ToString());
+		}
+
+		[Fact]
+		public void AxisRangeBoundsBringTheLimitsInside()
+		{
+			var range = new AxisRangeControl(-180, 180);
+			range.UpperBoundValue = 90;
+			range.LowerBoundValue = -45;
+			Assert.Equal(new[] { -45, 90 }, new[] { range.LowerLimitValue, range.UpperLimitValue });
+		}
+
+		[Fact]
+		public void SyncPositionControlShowsTheSeventhAxisOfARobot()
+		{
+			var robot = new MechRobot("ROB_1", 7, IndependentAxisType.None);
+			var positions = new SyncPositionCollection();
+			for (int id = 1; id <= 7; id++)
+			{
+				robot.RobotJointLimits.JointLimits.Add(new RobotJointLimit(id, 3f, -3f, false) { LogicalAxis = id });
+				positions.Add(new SyncPosition(id, 0));
+			}
+			using (var form = new Form())
+			{
+				form.Controls.Add(new MechSyncPosConfigControl(positions, robot));
+				form.Show();
+				Assert.True(Modal.Get<GroupBox>(form, "groupAxis7").Visible);
+			}
 		}
 
 		[Theory]

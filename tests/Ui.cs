@@ -105,6 +105,8 @@ namespace EPS_Wizard.Tests
 
 		private void Tick(object sender, EventArgs e)
 		{
+			// A dialog shown again (a file dialog is) is answered again.
+			done.RemoveWhere(form => !form.Visible);
 			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
 			{
 				if (!form.Visible || done.Contains(form))

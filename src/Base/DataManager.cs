@@ -295,7 +295,8 @@ namespace DRAVEVIO.Robotics.EPS.Base
 			_basicEPSConfigData.MechUnitData.MechRobotUnit.IndependentAxis = _importedEPSConfigData.MechUnitData.MechRobotUnit.IndependentAxis;
 			_basicEPSConfigData.MechUnitData.MechRobotUnit.NoOfAxis = _importedEPSConfigData.MechUnitData.MechRobotUnit.NoOfAxis;
 
-			// Single units are appended to any already present rather than replacing them.
+			// The imported single units replace any already present.
+			_basicEPSConfigData.MechUnitData.MechSingleUnits.Clear();
 			foreach (DRAVEVIO.Robotics.EPS.BasicXML.MechSingle sglImp in _importedEPSConfigData.MechUnitData.MechSingleUnits)
 			{
 				_basicEPSConfigData.MechUnitData.MechSingleUnits.Add(sglImp);

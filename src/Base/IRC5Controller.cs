@@ -218,6 +218,8 @@ namespace DRAVEVIO.Robotics.EPS.Base
 			if (null == ctrlRef)
 				return;
 
+			// A controller held from an earlier selection is released first.
+			_Controller?.Dispose();
 			_Controller = new Controller(ctrlRef.Url);
 
 			var credentials = ctrlRef.RobControllerConnection?.Credentials;

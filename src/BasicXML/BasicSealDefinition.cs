@@ -120,13 +120,16 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
             {
                 BeginSerialize();
                 SerializeTo(inputStream);
-                EndSerialize();
             }
             catch
             {
                 if (inputStream != null)
                     inputStream.Close();
                 throw;
+            }
+            finally
+            {
+                EndSerialize();
             }
 
             inputStream.Seek(0, SeekOrigin.Begin);
@@ -184,10 +187,10 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
             {
                 BeginSerialize();
                 SerializeTo(newStream);
-                EndSerialize();
             }
             finally
             {
+                EndSerialize();
                 if (newStream != null)
                     newStream.Close();
             }
@@ -332,7 +335,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
         }
        
         private int preSerializeNrOfAxis;
-        private MechSingle preSerializeSingle;
+        private MechSingleCollection preSerializeSingle;
 		/// <summary>
 		/// Make the MechRobot data looks like a 6 axis robot when serializing the xml.
 		/// There are other constructors (i.e irbpaltizer) that might look use 7 or 8 axis.
@@ -376,8 +379,9 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
             {
                 if (_BasicSafetyData.MechUnitData.MechSingleUnits[0].IndependentAxis != IndependentAxisType.None)
                 {
-                    preSerializeSingle = _BasicSafetyData.MechUnitData.MechSingleUnits[0];
-                    _BasicSafetyData.MechUnitData.MechSingleUnits.Clear();
+                    // All single units are left out of the xml and kept here for EndSerialize.
+                    preSerializeSingle = _BasicSafetyData.MechUnitData.MechSingleUnits;
+                    _BasicSafetyData.MechUnitData.MechSingleUnits = new MechSingleCollection();
                 }
                 else
                     preSerializeSingle = null;
@@ -392,7 +396,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
         private void EndSerialize()
         {
             if (preSerializeSingle != null)
-                _BasicSafetyData.MechUnitData.MechSingleUnits.Add(preSerializeSingle);
+                _BasicSafetyData.MechUnitData.MechSingleUnits = preSerializeSingle;
 
             _BasicSafetyData.MechUnitData.MechRobotUnit.NoOfAxis = preSerializeNrOfAxis;
 

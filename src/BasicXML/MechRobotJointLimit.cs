@@ -157,7 +157,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
             _JointID = JointID;
             _UpperBound = UpperBound;
             _LowerBound = LowerBound;
-            _LockedAxis = false;
+            _LockedAxis = LockedAxis;
             _RotatingMove = true;
         }
 
@@ -166,7 +166,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
             _JointID = JointID;
             _UpperBound = UpperBound;
             _LowerBound = LowerBound;
-            _LockedAxis = false;
+            _LockedAxis = LockedAxis;
             _RotatingMove = RotatingMove;
         } 
         #endregion

@@ -27,8 +27,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 			this.preWarning = 1;
 			this.dualChannel = false;
 			this.swSync = false;
-			// Only the parameterless constructor sets preWarningSpecified to true. The
-			// parameterised one leaves it false.
+			// PreWarning is written in every mode but software sync, as SyncIndex sets it.
 			this.preWarningSpecified = true;
 		}
 
@@ -40,6 +39,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 			this.preWarning = preWarning;
 			this.dualChannel = dualChannel;
 			this.swSync = swSync;
+			this.preWarningSpecified = dualChannel || !swSync;
 		}
 		#endregion
 
@@ -89,8 +89,8 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 		}
 
 		/// <summary>
-		/// This flag is kept in step with SyncIndex. It is only a property, which XmlSerializer
-		/// does not treat as a Specified member, so PreWarning is still always written.
+		/// This flag is kept in step with SyncIndex. XmlSerializer takes it as the Specified member
+		/// of PreWarning, so PreWarning is written only while it is true.
 		/// </summary>
 		bool preWarningSpecified;
 

@@ -87,6 +87,11 @@ namespace DRAVEVIO.Robotics.EPS.Controls
                 _UpperBoundValue = value;
                 trackLowLim.Maximum = value;
                 trackHighLim.Maximum = value;
+                // The trackbars raise no ValueChanged for a new range, so the limits are brought
+                // inside it here and the bar is redrawn.
+                UpperLimitValue = Math.Min(UpperLimitValue, value);
+                LowerLimitValue = Math.Min(LowerLimitValue, value);
+                UpdateRange();
             }
         }
 
@@ -101,6 +106,10 @@ namespace DRAVEVIO.Robotics.EPS.Controls
                 _LowerBoundValue = value;
                 trackLowLim.Minimum = value;
                 trackHighLim.Minimum = value;
+                // Same as UpperBoundValue.
+                LowerLimitValue = Math.Max(LowerLimitValue, value);
+                UpperLimitValue = Math.Max(UpperLimitValue, value);
+                UpdateRange();
             }
         }
 
@@ -117,10 +126,13 @@ namespace DRAVEVIO.Robotics.EPS.Controls
 
                 // Precondition: value lies within LowerBoundValue..UpperBoundValue, or TrackBar
                 // throws ArgumentOutOfRangeException. Assigning the trackbar runs
-                // trackHighLim_ValueChanged, which can raise the limit to LowerLimitValue.
+                // trackHighLim_ValueChanged, which can raise the limit to LowerLimitValue and
+                // raises the change event; a bar already at value raises it here.
                 _UpperLimitValue = value;
-                trackHighLim.Value = value;
-                OnUpperLimitValueChanged();
+                if (trackHighLim.Value != value)
+                    trackHighLim.Value = value;
+                else
+                    OnUpperLimitValueChanged();
             }
         }
 
@@ -138,8 +150,10 @@ namespace DRAVEVIO.Robotics.EPS.Controls
                 // Same precondition as UpperLimitValue; the slider handler can lower the limit to
                 // UpperLimitValue.
                 _LowerLimitValue = value;
-                trackLowLim.Value = value;
-                OnLowerLimitValueChanged();
+                if (trackLowLim.Value != value)
+                    trackLowLim.Value = value;
+                else
+                    OnLowerLimitValueChanged();
             }
         }
         #endregion

@@ -30,6 +30,8 @@ namespace DRAVEVIO.Robotics.EPS.Controls
     private NumericUpDown numAxis5Position;
     private GroupBox groupAxis4;
     private NumericUpDown numAxis4Position;
+    private GroupBox groupAxis7;
+    private NumericUpDown numAxis7Position;
 
     public MechSyncPosConfigControl()
     {
@@ -37,16 +39,16 @@ namespace DRAVEVIO.Robotics.EPS.Controls
       InitializeComponent();
 
       // Index n holds the controls for joint position n; the constructor below indexes these
-      // arrays by joint position, so only six joints can be shown.
-      axisPositions = new NumericUpDown[] { numAxis1Position, numAxis2Position, numAxis3Position, numAxis4Position, numAxis5Position, numAxis6Position };
-      axisGroups = new GroupBox[] { groupAxis1, groupAxis2, groupAxis3, groupAxis4, groupAxis5, groupAxis6 };
+      // arrays by joint position, so up to seven joints can be shown.
+      axisPositions = new NumericUpDown[] { numAxis1Position, numAxis2Position, numAxis3Position, numAxis4Position, numAxis5Position, numAxis6Position, numAxis7Position };
+      axisGroups = new GroupBox[] { groupAxis1, groupAxis2, groupAxis3, groupAxis4, groupAxis5, groupAxis6, groupAxis7 };
     }
 
     public MechSyncPosConfigControl(SyncPositionCollection positions, IMechUnit mechanicalUnit) : this()
     {
       groupMech.Text = mechanicalUnit.Name;
 
-      // All six boxes start hidden. Only unlocked joints are shown again, so a locked joint leaves
+      // All seven boxes start hidden. Only unlocked joints are shown again, so a locked joint leaves
       // its slot empty.
       foreach (Control cntr in axisGroups)
         cntr.Visible = false;
@@ -92,9 +94,10 @@ namespace DRAVEVIO.Robotics.EPS.Controls
 
     private void binding_Format(object sender, ConvertEventArgs e)
     {
-      // JointValue arrives as a boxed float. It is rounded to one place to match DecimalPlaces =
-      // 1, e.g. 12.34f shows as 12.3.
-      e.Value = Math.Round((decimal)(float)e.Value, 1);
+      // JointValue arrives as a boxed float. It is passed unrounded, so a value clamped to a bound
+      // with more decimals stays inside Minimum/Maximum and the binding writes back no rounded
+      // value; DecimalPlaces = 1 only shows it rounded, e.g. 12.34f shows as 12.3.
+      e.Value = (decimal)(float)e.Value;
     }
 
     /// <summary>
@@ -170,6 +173,8 @@ namespace DRAVEVIO.Robotics.EPS.Controls
             this.numAxis5Position = new System.Windows.Forms.NumericUpDown();
             this.groupAxis4 = new System.Windows.Forms.GroupBox();
             this.numAxis4Position = new System.Windows.Forms.NumericUpDown();
+            this.groupAxis7 = new System.Windows.Forms.GroupBox();
+            this.numAxis7Position = new System.Windows.Forms.NumericUpDown();
             System.Windows.Forms.FlowLayoutPanel flowLayoutPanel = new System.Windows.Forms.FlowLayoutPanel();
             this.groupAxis1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numAxis1Position)).BeginInit();
@@ -185,6 +190,8 @@ namespace DRAVEVIO.Robotics.EPS.Controls
             ((System.ComponentModel.ISupportInitialize)(this.numAxis5Position)).BeginInit();
             this.groupAxis4.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numAxis4Position)).BeginInit();
+            this.groupAxis7.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.numAxis7Position)).BeginInit();
             this.SuspendLayout();
             // 
             // flowLayoutPanel
@@ -278,6 +285,7 @@ namespace DRAVEVIO.Robotics.EPS.Controls
             this.tableLayoutPanel1.Controls.Add(this.groupAxis3, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.groupAxis2, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.groupAxis1, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.groupAxis7, 0, 2);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
             // 
             // groupAxis6
@@ -349,6 +357,29 @@ namespace DRAVEVIO.Robotics.EPS.Controls
             -2147483648});
             this.numAxis4Position.Name = "numAxis4Position";
             // 
+            // groupAxis7
+            // 
+            resources.ApplyResources(this.groupAxis7, "groupAxis7");
+            this.groupAxis7.Controls.Add(this.numAxis7Position);
+            this.groupAxis7.Name = "groupAxis7";
+            this.groupAxis7.TabStop = false;
+            // 
+            // numAxis7Position
+            // 
+            this.numAxis7Position.DecimalPlaces = 1;
+            resources.ApplyResources(this.numAxis7Position, "numAxis7Position");
+            this.numAxis7Position.Maximum = new decimal(new int[] {
+            180,
+            0,
+            0,
+            0});
+            this.numAxis7Position.Minimum = new decimal(new int[] {
+            180,
+            0,
+            0,
+            -2147483648});
+            this.numAxis7Position.Name = "numAxis7Position";
+            // 
             // MechSyncPosConfigControl
             // 
             resources.ApplyResources(this, "$this");
@@ -371,6 +402,8 @@ namespace DRAVEVIO.Robotics.EPS.Controls
             ((System.ComponentModel.ISupportInitialize)(this.numAxis5Position)).EndInit();
             this.groupAxis4.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.numAxis4Position)).EndInit();
+            this.groupAxis7.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.numAxis7Position)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 		}

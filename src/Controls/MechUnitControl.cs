@@ -220,6 +220,10 @@ namespace DRAVEVIO.Robotics.EPS.Controls
 			this.independentAxis = independentAxisType;
 
 			this.RefreshGUI();
+			// RefreshGUI ends on None, so the given independent axis is selected again where the
+			// combo offers it.
+			if (this.comboIndAxis.Items.Contains(independentAxisType))
+				this.IndependentAxis = independentAxisType;
 		}
 
 		public bool Selected

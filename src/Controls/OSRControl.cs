@@ -77,10 +77,12 @@ namespace DRAVEVIO.Robotics.EPS.Controls
 			{
 				// NumericUpDown throws ArgumentOutOfRangeException for values below its minimum of
 				// 1, so a stored tolerance of 0 cannot be set.
+				// Setting Value raises ValueChanged, and so the event, when the number changes; an
+				// unchanged value fires it here once.
+				bool unchanged = this.numTolerance.Value == value;
 				this.numTolerance.Value = value;
-				// Setting Value already raises ValueChanged when the number changes, so this can
-				// fire the event a second time; an unchanged value still fires it once.
-				this.OnToleranceChanged();
+				if( unchanged )
+					this.OnToleranceChanged();
 			}
 		}
 

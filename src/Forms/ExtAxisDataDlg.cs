@@ -664,11 +664,11 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                         MessageBox.Show(this, noTrackSupport, warningCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         verOkay = true;
                     }
-                    base.OnShown(e);
                 }
             }
             catch
             { }
+            base.OnShown(e);
         }
         #endregion Event Handling
         #region Button Click

@@ -495,8 +495,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         }
 
         /// <summary>
-        /// Puts back offset and absolute-accuracy values only; Enabled flags keep whatever they
-        /// were last set to.
+        /// Puts back offset, absolute-accuracy and Enabled values.
         /// </summary>
         private void RestoreCalibration(Motor backup)
         {
@@ -505,6 +504,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 MotorCalib backupOffset = backup.MotorCalibrations.ByJointId(calib.JointID);
                 calib.CalibrationOffset = backupOffset.CalibrationOffset;
                 calib.AbsoluteAccuracy = backupOffset.AbsoluteAccuracy;
+                calib.Enabled = backupOffset.Enabled;
             }
          }
         private Motor BackUpCurrentCalibration()

@@ -293,7 +293,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // exception, e.g. fewer than valueSetIndex+1 sets in the data manager, is
                 // swallowed and the box keeps its state.
                 bool chk = !dataManager.BasicEPSConfigData.MonitoringData.JointRangeMonitor.ValueSets[valueSetIndex].AllowInside;
-                this.bchkInvertOutput[valueSetIndex] = chk;
+                this.bchkInvertOutput[valueSetIndex] = !chk;
                 switch ( valueSetIndex)
                 {
                     case 0:
@@ -324,6 +324,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             {
                
             }
+            // The new wizard set follows the box, which raises no CheckedChanged when it already
+            // shows the setting.
+            mar.ValueSets[valueSetIndex].AllowInside = this.bchkInvertOutput[valueSetIndex];
 
             MechRobot mechRobot = dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit;
 
@@ -398,7 +401,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                     control.DataBindings.Clear();
                 }
 
+                // The removed controls are disposed, so each rebuild releases their handles.
+                Control[] removed = new Control[panel.Controls.Count];
+                panel.Controls.CopyTo(removed, 0);
                 panel.Controls.Clear();
+                foreach (Control control in removed)
+                    control.Dispose();
             }
 			
 			// CreateMechList adds the five value sets again right after this.

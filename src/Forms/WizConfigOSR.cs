@@ -299,8 +299,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             chkSoftServo.DataBindings.Clear();
 
             // The OSR list is cleared with the controls, so it only holds the joints of the next
-            // build.
+            // build. The removed controls are disposed, so each rebuild releases their handles.
+            Control[] removed = new Control[pnlJoints.Controls.Count];
+            pnlJoints.Controls.CopyTo(removed, 0);
             pnlJoints.Controls.Clear();
+            foreach (Control control in removed)
+                control.Dispose();
             // clear the OSR list
             osr.Clear();
 

@@ -266,9 +266,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             syncCheck.SyncPositions.Clear();
             foreach (SyncPosition sp in syncDef.SyncPositions)
             {
-                // Joint values are stored rounded to one decimal. A position read as 12.346 is
-                // kept as 12.3 in the shared configuration.
-                syncCheck.SyncPositions.Add(new SyncPosition(sp.JointID, (float)Math.Round(sp.JointValue, 1)));
+                // Joint values are stored as they are; a position read as 12.346 is kept as 12.346
+                // in the shared configuration.
+                syncCheck.SyncPositions.Add(new SyncPosition(sp.JointID, sp.JointValue));
             }
         }
 
@@ -344,8 +344,8 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             {
                 for (int i = 0; i < mechRobotUnit.NoOfAxis; i++)
                 {
-                    // Axes are walked in order and the first independent axis ends the loop. Every
-                    // axis after it is also skipped, even a non-independent one.
+                    // Axes are walked in order and the first independent axis ends the loop; every
+                    // axis after it is independent too (IsIndependentAxis).
                     if (mechRobotUnit.IsIndependentAxis(i))
                         break; // These axes cannot be synchronized
                     IJointLimit jLimit = mechRobotUnit.RobotJointLimits.JointLimits[i];
@@ -397,7 +397,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// </summary>
         private void ClearMechList()
         {
+            // The removed controls are disposed, so each rebuild releases their handles.
+            Control[] removed = new Control[panelMechs.Controls.Count];
+            panelMechs.Controls.CopyTo(removed, 0);
             panelMechs.Controls.Clear();
+            foreach (Control control in removed)
+                control.Dispose();
             if (syncDef != null)
                 syncDef.Dispose();
             SyncCheckDefinition syncCheck = dataManager.BasicEPSConfigData.SyncCheckData;
@@ -458,7 +463,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // handler reports that failure.
                 SyncPosition sp = syncDef.SyncPositions.GetByJointId(mechSingle.SingleJointLimits.SingleJointLimits[0].JointID);
                 // Values of 8e9 or more are treated as an unused external axis and stored as 0.
-                // Real readings are rounded to three decimals here and to one decimal when saved.
+                // Real readings are rounded to three decimals here.
                 if (jointTarget.ExtAx.Eax_a < 8e9)
                     sp.JointValue = (float)Math.Round(jointTarget.ExtAx.Eax_a, 3);
                 else

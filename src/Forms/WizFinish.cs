@@ -352,6 +352,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       {
         DataDisplayDlg readBackData = new DataDisplayDlg(readBack, CRC);
         DialogResult dlgResult = readBackData.ShowDialog(this);
+        readBackData.Dispose();
         if (dlgResult == DialogResult.Cancel)
         {
           System.Windows.Forms.MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizFinish_NotConfirmedData + "\r\n" + EPS_Wizard.Properties.Resources.WizFinish_ChecksumFailed2, EPS_Wizard.Properties.Resources.WizFinish_ChecksumFailedCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -469,8 +470,14 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       {
         mCal.CalibrationOffset = mCal.Enabled == true ? mCal.CalibrationOffset : 0;
       }
-      BasicXML.Calibration.Motor.Serialize(motorDataToStore, xmlFileStream);
-      xmlFileStream.Close();
+      try
+      {
+        BasicXML.Calibration.Motor.Serialize(motorDataToStore, xmlFileStream);
+      }
+      finally
+      {
+        xmlFileStream.Close();
+      }
 
       //put file on controller
       fileSys.PutFile(genericFileName, dataManager.RemoteMotorCalibFileName, true);
@@ -507,8 +514,14 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         return false;
       }
       System.IO.Stream fileStream = saveCalibrationFileDlg.OpenFile();
-      BasicXML.Calibration.Motor.Serialize(dataManager.MotorCalibData, fileStream);
-      fileStream.Close();
+      try
+      {
+        BasicXML.Calibration.Motor.Serialize(dataManager.MotorCalibData, fileStream);
+      }
+      finally
+      {
+        fileStream.Close();
+      }
       return true;
     }
   }

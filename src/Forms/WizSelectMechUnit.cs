@@ -190,8 +190,8 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             mechUnitListControl.Enabled = true;
 
             // The load buttons depend on the safety grant here, but are disabled again below until
-            // a unit is selected; after that MechSelectionValid sets them from the selection
-            // alone.
+            // a unit is selected; after that MechSelectionValid sets them from the selection and
+            // the grant.
             if (_data.SafetyGrantOk)
             {
                 btnLoadFromFile.Enabled = true;
@@ -992,6 +992,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
             catch (Exception)
             {
+                MessageBox.Show(this, String.Format(EPS_Wizard.Properties.Resources.WizSelectMechUnit_FileError, remoteFile),
+                                      EPS_Wizard.Properties.Resources.WizSelectMechUnit_EPSConfiguration,
+                                      MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 File.Delete(Path.Combine(fileDirectory, localTempFile)); ; //delete copied seal
                 return;
             }
@@ -1200,17 +1203,18 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 		}
 
 		/// <summary>
-		/// Next and all three load buttons are always set together; the getter reports the Next
-		/// state.
+		/// Next and all three load buttons are set together, the load buttons only with the safety
+		/// grant; the getter reports the Next state.
 		/// </summary>
 		protected bool MechSelectionValid
 		{
 			set
 			{
 				NextButton = value;
-				btnLoadFromFile.Enabled = value;
-                btnFromController.Enabled = value;
-                btnRestoreFromFile.Enabled = value;
+				bool loadAllowed = value && _data.SafetyGrantOk;
+				btnLoadFromFile.Enabled = loadAllowed;
+                btnFromController.Enabled = loadAllowed;
+                btnRestoreFromFile.Enabled = loadAllowed;
 			}
 			get
 			{
@@ -1285,7 +1289,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
                 // The user must confirm the shown data before anything is written to the
                 // controller; Cancel aborts with only a warning.
-                if (dataDisplayDlg.ShowDialog(this) == DialogResult.Cancel)
+                DialogResult confirmed = dataDisplayDlg.ShowDialog(this);
+                dataDisplayDlg.Dispose();
+                if (confirmed == DialogResult.Cancel)
                 {
                     MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizFinish_NotConfirmedData + "\r\n" +
                         EPS_Wizard.Properties.Resources.WizFinish_ChecksumFailed2,
@@ -1387,20 +1393,21 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                      EPS_Wizard.Properties.Resources.RestoreConfigTitleNumericSignature,
                      MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        RestoreConfiguration(openConfigDlg.FileName);
-                        // This success message appears even when RestoreConfiguration failed,
-                        // because that method shows its own error and does not report the result
-                        // back.
-                        MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizFinish_DownloadComplete + "\r\n" + EPS_Wizard.Properties.Resources.WizFinish_WarmStart,
-                        EPS_Wizard.Properties.Resources.WizFinish_ChecksumFailedCaption,
-                        MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        // RestoreConfiguration shows its own error on failure; the success
+                        // message follows only a completed write.
+                        if (RestoreConfiguration(openConfigDlg.FileName))
+                            MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizFinish_DownloadComplete + "\r\n" + EPS_Wizard.Properties.Resources.WizFinish_WarmStart,
+                            EPS_Wizard.Properties.Resources.WizFinish_ChecksumFailedCaption,
+                            MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
             catch (Exception)
             {
-                // Any read or parse error ends the restore silently; the finally block still
+                // A read or parse error ends the restore with a message; the finally block still
                 // resets the dialog.
+                MessageBox.Show(this, String.Format(EPS_Wizard.Properties.Resources.WizSelectMechUnit_FileError, openConfigDlg.FileName),
+                    EPS_Wizard.Properties.Resources.WizSelectMechUnit_EPSConfiguration, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             finally
@@ -1414,7 +1421,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
         }
 
-        public void RestoreConfiguration(string safetyFile)
+        public bool RestoreConfiguration(string safetyFile)
         {
             try
             {
@@ -1433,6 +1440,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // The chosen file is sent as is under the controller's remote name; no local
                 // parsing or resealing happens here.
                 fs.PutFile(remoteFile, filename, true);
+                return true;
             }
             catch(Exception)
             {
@@ -1440,6 +1448,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                     EPS_Wizard.Properties.Resources.WizFinish_DownloadFailed, 
                     MessageBoxButtons.OK, 
                     MessageBoxIcon.Error);
+                    return false;
             }
         }
 

@@ -218,6 +218,8 @@ namespace DRAVEVIO.Robotics.EPS.Forms
           listControllerItem.Text = _SelectedController.SystemName;
           listControllerItem.SubItems.Add(_SelectedController.Name);
           listControllerItem.SubItems.Add(_SelectedController.IPAddress.ToString());
+          // The row of an earlier activation is replaced, not repeated.
+          listSelectedController.Items.Clear();
           listSelectedController.Items.Add(listControllerItem);
           // Any configuration version other than "1.1.0" is shown as 1.0.0 in the title.
           if (_data.BasicEPSConfigData.ConfigVersion.Equals("1.1.0"))
