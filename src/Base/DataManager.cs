@@ -28,8 +28,8 @@ namespace DRAVEVIO.Robotics.EPS.Base
 		/// <summary>
 		/// The defaults span the 16-bit signed range, -32767 to 32767.
 		/// </summary>
-		public float _MaxJointValue = (float)32767;
-		public float _MinJointValue = (float)-32767;
+		public float _MaxJointValue = 32767;
+		public float _MinJointValue = -32767;
 		private BasicXML.Calibration.Motor motorCalibData;
 		private bool downloadMotorCalibrationData;
 
@@ -173,23 +173,23 @@ namespace DRAVEVIO.Robotics.EPS.Base
 				}
 				try
 				{
-					string path = string.Empty;
-					string path2 = "";
-					string robData = string.Empty;
-					string str5 = string.Empty;
-					string path3 = "/DEVICES/HW_DEVICES/CONTROLLER/";
+					string swPath = string.Empty;
+					string swVerPath = "";
+					string swVer = string.Empty;
+					string swRev = string.Empty;
+					string controllerPath = "/DEVICES/HW_DEVICES/CONTROLLER/";
 					// Tries drive systems 1 to 4 and stops at the first whose VER and REV both
 					// read, e.g.
 					// DRIVE_SYSTEM2/CPU_AND_MEM_DRV2/SAFETY_CONTROLLER_2/PROPERTY_PSC2_SW_VER.
 					for (int i = 1; i <= 4; i++)
 					{
-						path = path3 + "DRIVE_SYSTEM" + i.ToString() + "/CPU_AND_MEM_DRV" + i.ToString() + "/SAFETY_CONTROLLER_" + i.ToString() + "/PROPERTY_PSC" + i.ToString() + "_SW_";
-						path2 = path + "VER";
-						string str3 = path + "REV";
+						swPath = controllerPath + "DRIVE_SYSTEM" + i.ToString() + "/CPU_AND_MEM_DRV" + i.ToString() + "/SAFETY_CONTROLLER_" + i.ToString() + "/PROPERTY_PSC" + i.ToString() + "_SW_";
+						swVerPath = swPath + "VER";
+						string swRevPath = swPath + "REV";
 						try
 						{
-							robData = EPSHelper.GetRobData(Controller, path2);
-							str5 = EPSHelper.GetRobData(Controller, str3);
+							swVer = EPSHelper.GetRobData(Controller, swVerPath);
+							swRev = EPSHelper.GetRobData(Controller, swRevPath);
 							break;
 						}
 						catch
@@ -198,7 +198,7 @@ namespace DRAVEVIO.Robotics.EPS.Base
 					}
 
 					// A newer safety controller needs version 1.1.0 of the EPSConfig file
-					if ((int.Parse(robData) == 2 && int.Parse(str5) >= 2) || int.Parse(robData) > 2)
+					if ((int.Parse(swVer) == 2 && int.Parse(swRev) >= 2) || int.Parse(swVer) > 2)
 						return "1.1.0";
 				}
 				catch
@@ -370,27 +370,18 @@ namespace DRAVEVIO.Robotics.EPS.Base
 		/// </summary>
 		public JointTarget GetSyncPosition(Controller SelectedController, string MechUnitName)
 		{
-			MotionSystem MotSys = null;
 			MechanicalUnit MechUnit = null;
-			MechanicalUnitCollection MechUnits = null;
+			MechanicalUnitCollection MechUnits = SelectedController.MotionSystem.MechanicalUnits;
 
-			JointTarget jointTarget;
-
-			MotSys = SelectedController.MotionSystem;
-			MechUnits = MotSys.MechanicalUnits;
-
-			foreach (MechanicalUnit MechUnit1 in MechUnits)
+			foreach (MechanicalUnit unit in MechUnits)
 			{
-				if (MechUnit1.Name == MechUnitName)
+				if (unit.Name == MechUnitName)
 				{
-					MechUnit = MechUnit1;
+					MechUnit = unit;
 					break;
 				}
 			}
-			jointTarget = MechUnit.GetPosition();
-
-
-			return jointTarget;
+			return MechUnit.GetPosition();
 
 		}
 
@@ -422,19 +413,19 @@ namespace DRAVEVIO.Robotics.EPS.Base
 			ValidateTcpRobot(scData, selectedRobot);
 
 			// Additional Axes
-			ValidateAdditionalAxises(scData, selectedRobot);
+			ValidateAdditionalAxes(scData, selectedRobot);
 		}
 
 		/// <summary>
 		/// Every selected single unit must exist by name in the file. Errors from reading joint
 		/// limits or transmission are ignored.
 		/// </summary>
-		private void ValidateAdditionalAxises(BasicSafetyControllerData scData, EPSBasicMechRobot selectedRobot)
+		private void ValidateAdditionalAxes(BasicSafetyControllerData scData, EPSBasicMechRobot selectedRobot)
 		{
 			for (int idx = 0; idx < selectedRobot.MechSingleUnits.Count; idx++)
 			{
-				Basic.EPSBasicMechSingle msUnit = (Basic.EPSBasicMechSingle)selectedRobot.MechSingleUnits[idx];
-				BasicXML.MechSingle importedMechSingleUnit = (BasicXML.MechSingle)scData.MechUnitData.MechSingleUnits.GetByName(msUnit.Name);
+				Basic.EPSBasicMechSingle msUnit = selectedRobot.MechSingleUnits[idx];
+				BasicXML.MechSingle importedMechSingleUnit = scData.MechUnitData.MechSingleUnits.GetByName(msUnit.Name);
 				if (importedMechSingleUnit == null)
 				{
 					throw new RobotMismatchException();
@@ -443,7 +434,7 @@ namespace DRAVEVIO.Robotics.EPS.Base
 				try
 				{
 					BasicXML.SingleJointLimit jointLimit = msUnit.GetJointLimit(this.Controller);
-					BasicXML.SingleJointLimit importedJointLimit = (BasicXML.SingleJointLimit)importedMechSingleUnit.SingleJointLimits.SingleJointLimits[0];
+					BasicXML.SingleJointLimit importedJointLimit = importedMechSingleUnit.SingleJointLimits.SingleJointLimits[0];
 					msUnit.GetTransmission(this.Controller);
 				}
 				catch

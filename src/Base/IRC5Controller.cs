@@ -235,7 +235,7 @@ namespace DRAVEVIO.Robotics.EPS.Base
 		/// </summary>
 		private void CheckSafetyGrant()
 		{
-			UserAuthorizationSystem LocalUserAuthorizationSystem = null;
+			UserAuthorizationSystem authorizationSystem = null;
 			_SafetyGrantOk = false;
 
 			if (isOfflineController)
@@ -246,8 +246,8 @@ namespace DRAVEVIO.Robotics.EPS.Base
 
 			try
 			{
-				LocalUserAuthorizationSystem = _Controller.AuthenticationSystem;
-				_SafetyGrantOk = LocalUserAuthorizationSystem.CheckDemandGrant(_UASSafetyGrantName);
+				authorizationSystem = _Controller.AuthenticationSystem;
+				_SafetyGrantOk = authorizationSystem.CheckDemandGrant(_UASSafetyGrantName);
 			}
 			catch
 			{
@@ -255,9 +255,9 @@ namespace DRAVEVIO.Robotics.EPS.Base
 			}
 			finally
 			{
-				if (LocalUserAuthorizationSystem != null)
+				if (authorizationSystem != null)
 				{
-					LocalUserAuthorizationSystem = null;
+					authorizationSystem = null;
 				}
 			}
 		}

@@ -93,30 +93,28 @@ namespace DRAVEVIO.Robotics.EPS.Basic
 		/// <returns></returns>
 		public RobotSerialNumber GetRobotSerialNumber(Controller SelectedController)
 		{
-			string robotName = string.Empty;
+			string serialNumberName = string.Empty;
 			ConfigurationDatabase configuration = SelectedController.Configuration;
 			// Two-step lookup: the first ROBOT instance whose name matches Name (case-sensitive)
 			// gives use_robot_serial_number. That value names the ROBOT_SERIAL_NUMBER instance
 			// holding both parts.
-			DRAVEVIO.Robotics.Controllers.ConfigurationDomain.Type ROBOT = configuration.MotionControl["ROBOT"];
-			Instance[] instROBOT = ROBOT.GetObjects();
-			foreach(Instance inst in instROBOT)
+			Instance[] robots = configuration.MotionControl["ROBOT"].GetObjects();
+			foreach(Instance inst in robots)
 			{
 				if (string.Compare(Name, inst["name"].ToString(), false) == 0)
 				{
-					robotName = inst["use_robot_serial_number"].ToString();
+					serialNumberName = inst["use_robot_serial_number"].ToString();
 					break;
 				}
 			}
 			// Reached both when no ROBOT instance matches and when the match has an empty
 			// reference. Either way the result is ArgumentException.
-			if (robotName==string.Empty)
+			if (serialNumberName==string.Empty)
 				throw new ArgumentException("SerNumberAttribName");
-			DRAVEVIO.Robotics.Controllers.ConfigurationDomain.Type ROBOT_SERIAL_NUMBER = configuration.MotionControl["ROBOT_SERIAL_NUMBER"];
-			Instance[] instSERNUMBER = ROBOT_SERIAL_NUMBER.GetObjects();
-			foreach(Instance inst in instSERNUMBER)
+			Instance[] serialNumbers = configuration.MotionControl["ROBOT_SERIAL_NUMBER"].GetObjects();
+			foreach(Instance inst in serialNumbers)
 			{
-				if (string.Compare(robotName, inst["name"].ToString(), false) == 0)
+				if (string.Compare(serialNumberName, inst["name"].ToString(), false) == 0)
 				{
 					RobotSerialNumber serialNumber = new RobotSerialNumber();
 					serialNumber.SerialNumberHighPart = inst["robot_serial_number_high_part"].ToString();
@@ -155,12 +153,12 @@ namespace DRAVEVIO.Robotics.EPS.Basic
 				}
 				jointId++;
 				// Like "MOC ARM LOWER_ARM_LINK lower_joint_bound 15.00000"
-				string str = configuration.Read(new string[] {"MOC", "ARM", jointName, "lower_joint_bound"});
-				string sup = configuration.Read(new string[] {"MOC", "ARM", jointName, "upper_joint_bound"});
+				string lower = configuration.Read(new string[] {"MOC", "ARM", jointName, "lower_joint_bound"});
+				string upper = configuration.Read(new string[] {"MOC", "ARM", jointName, "upper_joint_bound"});
 				// Invariant culture keeps decimal-point parsing independent of the PC's locale.
 				// Unparsable text throws FormatException out of the method.
-				rjl.LowerBound = float.Parse(str,CultureInfo.InvariantCulture.NumberFormat);
-				rjl.UpperBound = float.Parse(sup,CultureInfo.InvariantCulture.NumberFormat);
+				rjl.LowerBound = float.Parse(lower,CultureInfo.InvariantCulture.NumberFormat);
+				rjl.UpperBound = float.Parse(upper,CultureInfo.InvariantCulture.NumberFormat);
 				// A missing transmission entry, or a value bool.Parse rejects, counts as rotating,
 				// which leaves the bounds unscaled.
 				try

@@ -66,9 +66,8 @@ namespace DRAVEVIO.Robotics.EPS.Basic
 		#region public methods
 		public SingleJointLimit GetJointLimit(Controller controller)
 		{
-			// Reads the bounds of the unit's first single. lowerMax holds lower_joint_bound_min
-			// and upperMin holds upper_joint_bound_max; they are passed on as the min and max of
-			// the allowed range.
+			// Reads the bounds of the unit's first single. lowerMin and upperMax are passed on as
+			// the min and max of the allowed range.
 			string jointName = GetJointName(controller);
 			string armName = EPSHelper.GetArmName(controller, jointName);
 			SingleJointLimit sjl = new SingleJointLimit();
@@ -76,22 +75,22 @@ namespace DRAVEVIO.Robotics.EPS.Basic
 			// Like "MOC ARM LOWER_ARM_LINK lower_joint_bound 15.00000"
 			string lower = configuration.Read(new string[] {"MOC", "ARM", armName, "lower_joint_bound"});
 			string upper = configuration.Read(new string[] {"MOC", "ARM", armName, "upper_joint_bound"});
-			string lowerMax = configuration.Read(new string[] {"MOC", "ARM", armName, "lower_joint_bound_min"});
-			string upperMin = configuration.Read(new string[] {"MOC", "ARM", armName, "upper_joint_bound_max"});
+			string lowerMin = configuration.Read(new string[] {"MOC", "ARM", armName, "lower_joint_bound_min"});
+			string upperMax = configuration.Read(new string[] {"MOC", "ARM", armName, "upper_joint_bound_max"});
 			// Bug ID 95978: EPS Wizard: Out of range error when using 302/5050 or 302/TS4825
 			// arms when platform and task have different joint limits  
 			if (float.Parse(upper,CultureInfo.InvariantCulture.NumberFormat) >= float.Parse(lower,CultureInfo.InvariantCulture.NumberFormat))
 			{
-				if (checkBoundLimits(lower,upper,lowerMax,upperMin))
+				if (checkBoundLimits(lower,upper,lowerMin,upperMax))
 				{
 					sjl.LowerBound = float.Parse(lower,CultureInfo.InvariantCulture.NumberFormat);
 					sjl.UpperBound = float.Parse(upper,CultureInfo.InvariantCulture.NumberFormat);
 				}
 				else
-					sjl = setDefaultLimits(lower,upper,lowerMax,upperMin);					
+					sjl = setDefaultLimits(lower,upper,lowerMin,upperMax);					
 			}
 			else
-				sjl = setDefaultLimits(lower,upper,lowerMax,upperMin);
+				sjl = setDefaultLimits(lower,upper,lowerMin,upperMax);
 			try
 			{
 				string trans = configuration.Read(new string[]{"MOC", "TRANSMISSION", jointName, "rotating_move"});

@@ -89,7 +89,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
         }
 
         /// <summary>
-        /// Pressure Safety data constructor.
+        /// Safety controller data constructor.
         /// </summary>
         /// <param name="Type">PSC type.</param>
         /// <param name="HWVersion">HW version of the safety controller.</param>

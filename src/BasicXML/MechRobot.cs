@@ -94,7 +94,7 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 		/// <returns></returns>
 		public bool IsLockedAxis(int axis)
 		{
-			return _RobotJointLimits.JointLimits[(int) axis].LockedAxis;
+			return _RobotJointLimits.JointLimits[axis].LockedAxis;
 		}
 
         public IJointLimit GetJointLimit(int jointId)

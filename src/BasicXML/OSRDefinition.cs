@@ -92,9 +92,9 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 		/// </summary>
 		public OSR GetByJointId(int jointId)
 		{
-			foreach(OSR jr in List)
-				if (jr.JointID == jointId)
-					return jr;
+			foreach(OSR osr in List)
+				if (osr.JointID == jointId)
+					return osr;
 			return null;
 		}
 

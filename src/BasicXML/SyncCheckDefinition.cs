@@ -264,9 +264,9 @@ namespace DRAVEVIO.Robotics.EPS.BasicXML
 		/// </summary>
 		public SyncPosition GetByJointId(int jointId)
 		{
-			foreach(SyncPosition jr in List)
-				if (jr.JointID == jointId)
-					return jr;
+			foreach(SyncPosition position in List)
+				if (position.JointID == jointId)
+					return position;
 			return null;
 		}
 	}

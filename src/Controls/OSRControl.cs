@@ -88,10 +88,10 @@ namespace DRAVEVIO.Robotics.EPS.Controls
 
 		/// <summary>
 		///   This changes only the Unit Name on the Control but does not Reset the Unit value for the Control
-		///   To do so, use the AxisRangeControl.MeasurementUnit property.
+		///   To do so, use the AxisRangeControl.MeasurementUnitName property.
 		///
 		/// </summary>
-		public string MeasurementUnitName
+		public new string MeasurementUnitName
 		{
 			set
 			{
