@@ -61,10 +61,10 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// <param name="singleJoint">The single joint object.</param>
         /// <param name="singleJointLim">The single joint limit.</param>
         /// <param name="selectedSingle">The mechanical unit currently configured.</param>
-        public ExtAxisDataDlg(BasicXML.SingleJoint singleJoint, BasicXML.SingleJointLimit singleJointLim, Basic.EPSBasicMechSingle selectedSingle, Base.DataManager dataM)
+        public ExtAxisDataDlg(BasicXML.SingleJoint singleJoint, BasicXML.SingleJointLimit singleJointLim, Basic.EPSBasicMechSingle selectedSingle, Base.DataManager dataManager)
         {
-            this._selectedController = dataM.Controller;
-            this._data = dataM;
+            this._selectedController = dataManager.Controller;
+            this._data = dataManager;
 
             InitializeComponent();
 
@@ -85,7 +85,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
             else
             {
-                numLogicalAxis.Value = (decimal)_singleJoint.LogicalAxis;
+                numLogicalAxis.Value = _singleJoint.LogicalAxis;
                 numLogicalAxis.Enabled = false;
             }
 
@@ -111,9 +111,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
             // No fallback here: a value outside the designer ranges (link 1, node 1–7, board 1–2,
             // transmission ±15000) throws out of the constructor.
-            numLink.Value = (decimal)_singleJoint.MeasurementChannel.Link;
-            numNode.Value = (decimal)_singleJoint.MeasurementChannel.Node;
-            numBoardPos.Value = (decimal)_singleJoint.MeasurementChannel.BoardPosition;
+            numLink.Value = _singleJoint.MeasurementChannel.Link;
+            numNode.Value = _singleJoint.MeasurementChannel.Node;
+            numBoardPos.Value = _singleJoint.MeasurementChannel.BoardPosition;
             numTransmJoint.Value = (decimal)_singleJoint.Transmission.TransmissionJoint;
             chkRotatingMove.Checked = singleJoint.Transmission.RotatingMove;
 
@@ -168,29 +168,26 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             string sSingleName = configDB.Read("MOC", "MECHANICAL_UNIT", selectedSingle.Name, "use_single_0");
             string sJointName = configDB.Read("MOC", "SINGLE", sSingleName, "use_joint");
             String sArmName = Base.EPSHelper.GetArmName(selectedController, sJointName);
-            string sLowerLimMax = configDB.Read("MOC", "ARM", sArmName, "lower_joint_bound_min");
-            string sUpperLimMax = configDB.Read("MOC", "ARM", sArmName, "upper_joint_bound_max");
-
             // Lower and upper fields both receive the same
             // lower_joint_bound_min..upper_joint_bound_max span.
-            string sUpperLimMin = configDB.Read("MOC", "ARM", sArmName, "lower_joint_bound_min");
-            string sLowerLimMin = configDB.Read("MOC", "ARM", sArmName, "upper_joint_bound_max");
+            string sLowerBoundMin = configDB.Read("MOC", "ARM", sArmName, "lower_joint_bound_min");
+            string sUpperBoundMax = configDB.Read("MOC", "ARM", sArmName, "upper_joint_bound_max");
 
             if (singleJoint.Transmission.RotatingMove)
             {
                 // Invariant parsing keeps "3.14" readable under any UI culture; the span is
                 // converted to whole degrees like the values.
-                numLowerLim.Minimum = (decimal)Math.Round(float.Parse(sLowerLimMax, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
-                numLowerLim.Maximum = (decimal)Math.Round(float.Parse(sUpperLimMax, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
-                numUpperLim.Minimum = (decimal)Math.Round(float.Parse(sUpperLimMin, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
-                numUpperLim.Maximum = (decimal)Math.Round(float.Parse(sLowerLimMin, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
+                numLowerLim.Minimum = (decimal)Math.Round(float.Parse(sLowerBoundMin, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
+                numLowerLim.Maximum = (decimal)Math.Round(float.Parse(sUpperBoundMax, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
+                numUpperLim.Minimum = (decimal)Math.Round(float.Parse(sLowerBoundMin, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
+                numUpperLim.Maximum = (decimal)Math.Round(float.Parse(sUpperBoundMax, NumberFormatInfo.InvariantInfo) * 180.0 / Math.PI);
             }
             else
             {
-                numLowerLim.Minimum = decimal.Parse(sLowerLimMax, NumberFormatInfo.InvariantInfo);
-                numLowerLim.Maximum = decimal.Parse(sUpperLimMax, NumberFormatInfo.InvariantInfo);
-                numUpperLim.Minimum = decimal.Parse(sUpperLimMin, NumberFormatInfo.InvariantInfo);
-                numUpperLim.Maximum = decimal.Parse(sLowerLimMin, NumberFormatInfo.InvariantInfo);
+                numLowerLim.Minimum = decimal.Parse(sLowerBoundMin, NumberFormatInfo.InvariantInfo);
+                numLowerLim.Maximum = decimal.Parse(sUpperBoundMax, NumberFormatInfo.InvariantInfo);
+                numUpperLim.Minimum = decimal.Parse(sLowerBoundMin, NumberFormatInfo.InvariantInfo);
+                numUpperLim.Maximum = decimal.Parse(sUpperBoundMax, NumberFormatInfo.InvariantInfo);
             }
         }
 
@@ -634,7 +631,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             {
                 string nodePathSafety = string.Empty, unitPathSafety = string.Empty, swVerPath = string.Empty, swRevPath = string.Empty, swVer = string.Empty, swRev = string.Empty;
                 int unitCounter = 0;
-                bool verOkay = false;
+                bool warningShown = false;
 
 
                 nodePathSafety = "/DEVICES/HW_DEVICES/CONTROLLER/";
@@ -642,7 +639,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // box is shown.
                 for (unitCounter = 1; unitCounter <= 4; unitCounter++)
                 {
-                    if (verOkay == true)
+                    if (warningShown)
                         break;
 
 
@@ -662,7 +659,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                         string noTrackSupport = EPS_Wizard.Properties.Resources.ExtAxisDataDlg_no_track_motion_support;
                         string warningCaption = EPS_Wizard.Properties.Resources.ExtAxisDataDlg_warning_caption;
                         MessageBox.Show(this, noTrackSupport, warningCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        verOkay = true;
+                        warningShown = true;
                     }
                 }
             }
@@ -701,15 +698,15 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             if (_singleJoint.Transmission.RotatingMove)
             {
                 // Degrees back to radians, e.g. 90 → 1.5708.
-                _singleJointLimit.LowerBound = (float)(float)numLowerLim.Value * (float)Math.PI / 180.0f;
-                _singleJointLimit.UpperBound = (float)(float)numUpperLim.Value * (float)Math.PI / 180.0f;
+                _singleJointLimit.LowerBound = (float)numLowerLim.Value * (float)Math.PI / 180.0f;
+                _singleJointLimit.UpperBound = (float)numUpperLim.Value * (float)Math.PI / 180.0f;
 
             }
             else
             {
                 // Linear limits are scaled by 1000 on the way out, e.g. 1.5 shown → 1500 stored.
-                _singleJointLimit.LowerBound = (float)(float)numLowerLim.Value * 1000f;  
-                _singleJointLimit.UpperBound = (float)(float)numUpperLim.Value * 1000f;  
+                _singleJointLimit.LowerBound = (float)numLowerLim.Value * 1000f;  
+                _singleJointLimit.UpperBound = (float)numUpperLim.Value * 1000f;  
             }
             // Keeps the limit's motion type in step with the joint's.
             _singleJointLimit.RotatingMove = chkRotatingMove.Checked;

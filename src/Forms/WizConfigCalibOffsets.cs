@@ -381,19 +381,19 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // independent, locked or not present in the robot are discarded.
                 string robotName = this.dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit.Name;
                 MechRobot mechRobot = this.dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit;
-                MotorCalibCollection retrievedOffests =  this.dataManager.IRC5Controller.GetCalibrationOffsets(robotName);
+                MotorCalibCollection retrievedOffsets =  this.dataManager.IRC5Controller.GetCalibrationOffsets(robotName);
                 // The robot's value at zero-based position i is stored under joint id i + 1; e.g.
                 // the third returned value goes to joint id 3.
                 int index = 1; // 1, 2, ....7 considering independent axis
                 // Stops at the shorter of the returned list and the robot's axis count.
-                for (int i = 0; (i < retrievedOffests.Count) && (i < mechRobot.NoOfAxis); i++)
+                for (int i = 0; (i < retrievedOffsets.Count) && (i < mechRobot.NoOfAxis); i++)
                 {
-                    MotorCalib retrievedOffest = retrievedOffests[i];
+                    MotorCalib retrievedOffset = retrievedOffsets[i];
                     if (!mechRobot.IsIndependentAxis(i) && !mechRobot.IsLockedAxis(i))
                     {
                         MotorCalib offset = this.dataManager.MotorCalibData.MotorCalibrations.ByJointId(index);
-                        offset.CalibrationOffset = retrievedOffest.CalibrationOffset;
-                        offset.AbsoluteAccuracy = retrievedOffest.AbsoluteAccuracy;
+                        offset.CalibrationOffset = retrievedOffset.CalibrationOffset;
+                        offset.AbsoluteAccuracy = retrievedOffset.AbsoluteAccuracy;
                         offset.Enabled = true;
                     }
                     index++;
@@ -402,12 +402,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
             foreach (MechSingle singleUnit in this.dataManager.BasicEPSConfigData.MechUnitData.MechSingleUnits)
             {
-                MotorCalibCollection retrievedOffests = this.dataManager.IRC5Controller.GetCalibrationOffsets(singleUnit.Name);
+                MotorCalibCollection retrievedOffsets = this.dataManager.IRC5Controller.GetCalibrationOffsets(singleUnit.Name);
                 MotorCalib offset = this.dataManager.MotorCalibData.MotorCalibrations.ByJointId(singleUnit.JointID);
                  // From Controller side we currently cannot trust absolute accuracy.
                 offset.AbsoluteAccuracy = false;
                 // Only the first returned value is used for a single-axis unit.
-                offset.CalibrationOffset = retrievedOffests[0].CalibrationOffset;
+                offset.CalibrationOffset = retrievedOffsets[0].CalibrationOffset;
                 offset.Enabled = true;
             }
         }

@@ -52,7 +52,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// </summary>
         public override string OnNext()
         {
-            if (this.radioButtonRecommended.Checked.Equals(true))
+            if (this.radioButtonRecommended.Checked)
                 this._data.BasicEPSConfigData.ConfigVersion = "1.1.0";
             else
                 this._data.BasicEPSConfigData.ConfigVersion = "1.0.0";
@@ -78,13 +78,13 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 (this._data.Controller.RobotWareVersion.Major >= 5 && this._data.Controller.RobotWareVersion.Minor >= 13 || this._data.Controller.RobotWareVersion.Major >= 6) &&
                 (RSVersion.Major >= 5 && RSVersion.Minor >= 13 || RSVersion.Major >= 6))
             {
-                ((System.Windows.Forms.Control)DefaultWizard.Instance).Text = "EPS Wizard";
+                DefaultWizard.Instance.Text = "EPS Wizard";
                 this.radioButtonRecommended.Enabled = true;
                 this.radioButtonRecommended.Checked = true;
             }
             else
             {
-                ((System.Windows.Forms.Control)DefaultWizard.Instance).Text = "EPS Wizard";
+                DefaultWizard.Instance.Text = "EPS Wizard";
                 // Otherwise only the legacy format can be chosen.
                 this.radioButtonRecommended.Enabled = false;
                 this.radioButtonRecommended.Checked = false;

@@ -96,9 +96,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             if (OSRConfigEnabled)
             {
                 // add new settings
-                foreach (DRAVEVIO.Robotics.EPS.BasicXML.OSR new_osr in osr)
+                foreach (DRAVEVIO.Robotics.EPS.BasicXML.OSR pageOsr in osr)
                 {
-                    dataManager.BasicEPSConfigData.OSRData.OSRs.Add(new DRAVEVIO.Robotics.EPS.BasicXML.OSR(new_osr));
+                    dataManager.BasicEPSConfigData.OSRData.OSRs.Add(new DRAVEVIO.Robotics.EPS.BasicXML.OSR(pageOsr));
                 }
             }
 
@@ -362,7 +362,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void chkSoftservo_CheckedChanged(object sender, EventArgs e)
+        private void chkSoftServo_CheckedChanged(object sender, EventArgs e)
         {
             // Applies the new box state to all OSR controls. The setter's equality check ends the
             // re-entry.
@@ -397,7 +397,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // 
             resources.ApplyResources(this.chkSoftServo, "chkSoftServo");
             this.chkSoftServo.Name = "chkSoftServo";
-            this.chkSoftServo.CheckedChanged += new System.EventHandler(this.chkSoftservo_CheckedChanged);
+            this.chkSoftServo.CheckedChanged += new System.EventHandler(this.chkSoftServo_CheckedChanged);
             // 
             // WizConfigOSR
             // 

@@ -304,7 +304,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 			}
             try
             {
-                ArrayList controllers = new ArrayList();
+                ArrayList mechUnitControls = new ArrayList();
                 if (mechUnits != null)
                 {
                     foreach (MechanicalUnit mechUnit in mechUnits)
@@ -317,28 +317,28 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                         string robot = configdb.Read("MOC", "MECHANICAL_UNIT", mechUnit.Name, "use_robot");
                         if (!String.IsNullOrEmpty(robot))
                         {
-                            string joint31 = configdb.Read("MOC", "ROBOT", robot, "use_joint_3");
-                            string joint35 = configdb.Read("MOC", "ROBOT", robot, "use_joint_5");
-                            string arm31 = EPSHelper.GetArmName(controller, joint31);
-                            string arm35 = EPSHelper.GetArmName(controller, joint35);
-                            string arm3il = configdb.Read("MOC", "ARM", arm31, "independent_joint_on");
-                            string arm5il = configdb.Read("MOC", "ARM", arm35, "independent_joint_on");
+                            string joint4 = configdb.Read("MOC", "ROBOT", robot, "use_joint_3");
+                            string joint6 = configdb.Read("MOC", "ROBOT", robot, "use_joint_5");
+                            string arm4 = EPSHelper.GetArmName(controller, joint4);
+                            string arm6 = EPSHelper.GetArmName(controller, joint6);
+                            string arm4Independent = configdb.Read("MOC", "ARM", arm4, "independent_joint_on");
+                            string arm6Independent = configdb.Read("MOC", "ARM", arm6, "independent_joint_on");
                             // If both arms have independent_joint_on set, axis 6 wins because it
                             // is checked last.
-                            if (arm3il.Equals("TRUE"))
+                            if (arm4Independent.Equals("TRUE"))
                             {
                                 independentAxis = IndependentAxisType.Axis_4;
                             }
-                            if (arm5il.Equals("TRUE"))
+                            if (arm6Independent.Equals("TRUE"))
                             {
                                 independentAxis = IndependentAxisType.Axis_6;
                             }
                         }
                         MechUnitControl mechUnitCtrl = new MechUnitControl();
                         mechUnitCtrl.SetUnit(mechUnit, independentAxis);
-                        controllers.Add(mechUnitCtrl);
+                        mechUnitControls.Add(mechUnitCtrl);
                     }
-                    mechUnitListControl.AddMechUnitControls(controllers);
+                    mechUnitListControl.AddMechUnitControls(mechUnitControls);
                 }
             }
             catch
@@ -351,14 +351,14 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
         private System.Collections.ArrayList FilterMechanicalUnits(MechanicalUnitCollection units)
 		{
-			ArrayList units2 = new ArrayList();
+			ArrayList filteredUnits = new ArrayList();
 			// Robots are always kept; single axes only with measurement link 1; every other unit
 			// type is dropped.
 			foreach(MechanicalUnit unit in units)
 			{
 				if(unit.Type == MechanicalUnitType.Robot)
 				{
-					units2.Add(unit);
+					filteredUnits.Add(unit);
 				}
 				else if(unit.Type == MechanicalUnitType.SingleAxis)
 				{
@@ -375,14 +375,14 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 					}
 					if(link == 1)
 					{
-						units2.Add(unit);
+						filteredUnits.Add(unit);
 					}
 
 				}
 			}
 
 
-			return units2;
+			return filteredUnits;
 		}
 
 		private void mechUnitListControl_UnitSelectionChanged(object sender, System.ComponentModel.CancelEventArgs e)
@@ -392,12 +392,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
 		private void CheckSelection()
 		{
-			int nrOfSelectedAxises = 0;
+			int nrOfSelectedAxes = 0;
 			bool robotFound = false;
 			bool validUnit =false;
 			foreach(int index in mechUnitListControl.SelectedUnits)
 			{
-				nrOfSelectedAxises += mechUnitListControl.GetNumberOfAxis(index);
+				nrOfSelectedAxes += mechUnitListControl.GetNumberOfAxis(index);
 
 				if(mechUnitListControl.GetUnitType(index) == MechanicalUnitType.Robot)
 				{
@@ -412,7 +412,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 				}
 			}
 
-			DisableInvalidSelections(nrOfSelectedAxises,robotFound);
+			DisableInvalidSelections(nrOfSelectedAxes,robotFound);
 
 			// Next and the load buttons need at least one robot or single axis selected.
 			MechSelectionValid = robotFound || validUnit;
@@ -421,7 +421,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 			UpdateSelectedRobot();
 		}
 
-		private void DisableInvalidSelections(int nrOfSelectedAxises, bool robotFound)
+		private void DisableInvalidSelections(int nrOfSelectedAxes, bool robotFound)
 		{
 			foreach (int index in mechUnitListControl.DeselectedUnits)
 			{
@@ -440,7 +440,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 					{
 						// The total axis count of the selection is capped at 7; for example with a
 						// 6-axis robot chosen, a 2-axis unit is disabled since 6 + 2 = 8.
-						if (mechUnitListControl.GetNumberOfAxis(index) + nrOfSelectedAxises > 7)
+						if (mechUnitListControl.GetNumberOfAxis(index) + nrOfSelectedAxes > 7)
 							enable = false;
 					}
 				}
@@ -576,7 +576,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_RobSerNoFailed + "\r\n" + ex.Message.ToString(),
+                MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_RobSerNoFailed + "\r\n" + ex.Message,
                     EPS_Wizard.Properties.Resources.TXT_ConfigCaption, 
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -590,13 +590,13 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             {
                 // If the limits cannot be read, every robot axis gets the fallback range -π to +π
                 // radians, marked false.
-                RobotJointLimitCollection limits2 = new RobotJointLimitCollection();
+                RobotJointLimitCollection fallbackLimits = new RobotJointLimitCollection();
                 for (int i = 1; i <= selectedRobot.NoOfAxis; i++)
                 {
-                    limits2.Add(new RobotJointLimit(i, ((float) System.Math.PI), ((float) -System.Math.PI), false));
+                    fallbackLimits.Add(new RobotJointLimit(i, ((float) System.Math.PI), ((float) -System.Math.PI), false));
                 }
-                _data.BasicEPSConfigData.MechUnitData.MechRobotUnit.RobotJointLimits.JointLimits = limits2;
-                MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_RobJointsFailed + "\r\n" + ex.Message.ToString(),
+                _data.BasicEPSConfigData.MechUnitData.MechRobotUnit.RobotJointLimits.JointLimits = fallbackLimits;
+                MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_RobJointsFailed + "\r\n" + ex.Message,
                     EPS_Wizard.Properties.Resources.TXT_ConfigCaption, 
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -950,7 +950,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             string localFile = "EPS_User.xml";
             string remoteFile = _data.RemoteFileName;
 
-            BasicSealDefinition currentRobot = null;
+            BasicSealDefinition sealDefinition = null;
             FileStream oFileStream = null;
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(BasicSealDefinition));
             try
@@ -988,14 +988,14 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // The path is joined by plain concatenation, so LocalAppDataDirectory must end
                 // with a separator to match the path later given to File.Delete via Path.Combine.
                 oFileStream = new FileStream(fileDirectory + localTempFile, FileMode.Open, FileAccess.Read);
-                currentRobot = (BasicSealDefinition)xmlSerializer.Deserialize(oFileStream);
+                sealDefinition = (BasicSealDefinition)xmlSerializer.Deserialize(oFileStream);
             }
             catch (Exception)
             {
                 MessageBox.Show(this, String.Format(EPS_Wizard.Properties.Resources.WizSelectMechUnit_FileError, remoteFile),
                                       EPS_Wizard.Properties.Resources.WizSelectMechUnit_EPSConfiguration,
                                       MessageBoxButtons.OK, MessageBoxIcon.Stop);
-                File.Delete(Path.Combine(fileDirectory, localTempFile)); ; //delete copied seal
+                File.Delete(Path.Combine(fileDirectory, localTempFile)); //delete copied seal
                 return;
             }
             finally
@@ -1007,9 +1007,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // Only a configuration whose version string matches the one this wizard holds is
             // loaded; an empty version on the controller gets its own message and also disables
             // this button.
-            if (!_data.BasicEPSConfigData.ConfigVersion.Equals(currentRobot.BasicSafetyData.ConfigVersion.ToString()))
+            if (!_data.BasicEPSConfigData.ConfigVersion.Equals(sealDefinition.BasicSafetyData.ConfigVersion.ToString()))
             {
-                if (currentRobot.BasicSafetyData.ConfigVersion.Equals(""))
+                if (sealDefinition.BasicSafetyData.ConfigVersion.Equals(""))
                 {
                     MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionEmpty + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictNewConfig,
@@ -1022,7 +1022,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 {
                     MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_LoadFailed + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflict + "\r\n" +
-                                            EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionController + currentRobot.BasicSafetyData.ConfigVersion.ToString() + "\r\n" +
+                                            EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionController + sealDefinition.BasicSafetyData.ConfigVersion.ToString() + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictNewConfig,
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictCaption, MessageBoxButtons.OK,
                                             MessageBoxIcon.Error);
@@ -1033,12 +1033,12 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             {
                 // The seal file is unpacked to EPS_User.xml in the app data folder, which is then
                 // loaded like a user-picked file; an earlier EPS_User.xml there is overwritten.
-                currentRobot.BasicSafetyData.GenerateUnsealedFile(fileDirectory + localFile);
+                sealDefinition.BasicSafetyData.GenerateUnsealedFile(fileDirectory + localFile);
                 LoadFromFile(fileDirectory + localFile);
             }
             // The copied seal is removed after both the version-mismatch and the success branch,
             // so no stale EPS_User.tmp is left.
-            File.Delete(Path.Combine(fileDirectory, localTempFile)); ; //delete copied seal
+            File.Delete(Path.Combine(fileDirectory, localTempFile)); //delete copied seal
         }
 
         private void convertFile(String fileName)
@@ -1048,13 +1048,13 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             string localTempFile = "EPS_User.tmp";
             string localFile = "EPS_User.xml";
 
-            BasicSealDefinition currentRobot = null;
+            BasicSealDefinition sealDefinition = null;
             FileStream oFileStream = null;
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(BasicSealDefinition));
             try
             {
                 oFileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                currentRobot = (BasicSealDefinition)xmlSerializer.Deserialize(oFileStream);
+                sealDefinition = (BasicSealDefinition)xmlSerializer.Deserialize(oFileStream);
             }
             catch (Exception)
             {
@@ -1072,9 +1072,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                     oFileStream.Close();
             }
 
-            if (!_data.BasicEPSConfigData.ConfigVersion.Equals(currentRobot.BasicSafetyData.ConfigVersion.ToString()))
+            if (!_data.BasicEPSConfigData.ConfigVersion.Equals(sealDefinition.BasicSafetyData.ConfigVersion.ToString()))
             {
-                if (currentRobot.BasicSafetyData.ConfigVersion.Equals(""))
+                if (sealDefinition.BasicSafetyData.ConfigVersion.Equals(""))
                 {
                     MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionEmpty + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictNewConfig,
@@ -1087,7 +1087,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 {
                     MessageBox.Show(this, EPS_Wizard.Properties.Resources.WizSelectMechUnit_LoadFailed + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflict + "\r\n" +
-                                            EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionController + currentRobot.BasicSafetyData.ConfigVersion.ToString() + "\r\n" +
+                                            EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionController + sealDefinition.BasicSafetyData.ConfigVersion.ToString() + "\r\n" +
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictNewConfig,
                                             EPS_Wizard.Properties.Resources.WizSelectMechUnit_VersionConflictCaption, MessageBoxButtons.OK,
                                             MessageBoxIcon.Error);
@@ -1099,7 +1099,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // Unlike the controller path, a converted file is loaded, then the robot and
                 // single data are read again from the controller on top of it, then the result is
                 // sealed and sent to the controller.
-                currentRobot.BasicSafetyData.GenerateUnsealedFile(fileDirectory + localFile);
+                sealDefinition.BasicSafetyData.GenerateUnsealedFile(fileDirectory + localFile);
                 LoadFromFile(fileDirectory + localFile);
                 // Running after LoadFromFile, this replaces the loaded serial number and robot
                 // joint limits with values read from the controller.
@@ -1112,7 +1112,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 
                 DownloadFileToController();
             }
-            File.Delete(Path.Combine(fileDirectory, localTempFile)); ; //delete copied seal
+            File.Delete(Path.Combine(fileDirectory, localTempFile)); //delete copied seal
         }
 
 
@@ -1267,10 +1267,10 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
 
             string configurationText = String.Empty;
-            string readBack = String.Empty;
+            string htmlPath = String.Empty;
             try
             {
-                configurationText = _data.BasicEPSSealData.Readback(ref readBack);
+                configurationText = _data.BasicEPSSealData.Readback(ref htmlPath);
             }
             catch (Exception caughtExc)
             {
@@ -1284,8 +1284,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // An empty text from Readback counts as a failed read-back and stops the download.
             if (configurationText != String.Empty)
             {
-                DataDisplayDlg dataDisplayDlg;
-                dataDisplayDlg = new DataDisplayDlg(configurationText, readBack);
+                DataDisplayDlg dataDisplayDlg = new DataDisplayDlg(configurationText, htmlPath);
 
                 // The user must confirm the shown data before anything is written to the
                 // controller; Cancel aborts with only a warning.

@@ -125,7 +125,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       if (dataMng != null)
       {
         _data = dataMng;
-      };
+      }
     }
 
     #region Wizard Methods
