@@ -442,7 +442,7 @@ namespace EPS_Wizard.Tests
 				session.GoTo("WizConfigCalibOffsets");
 				session.Click("buttonGetFromController");
 				session.GoTo("WizFinish");
-				session.Click("bntDownloadMotorCalib");
+				session.Click("btnDownloadMotorCalib");
 				modal.FileName = file;
 				session.Click("btnSaveMotorCalib");
 				foreach (string path in new[] { cell.Psc("psc_calib_1.xml"), file })

@@ -25,7 +25,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// Holds the AllowInside value for each of the five value sets, index 0 to 4 matching the
         /// tabs. A checked box means inverted, so the stored value is the negation of Checked.
         /// </summary>
-        private bool[] bchkInvertOutput = { true, true, true, true, true };
+        private bool[] valueSetAllowInside = { true, true, true, true, true };
 		
 		/// <summary>
 		/// These arrays provide easy access to the GUI components for each value set.
@@ -40,7 +40,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// Contains the range monitoring data.
         /// </summary>
         JointRangeMonitor mar;
-        private TabControl tabControl1;
+        private TabControl tabValueSets;
         private TabPage tabValueSet1;
         private TabPage tabValueSet2;
         private TabPage tabValueSet3;
@@ -122,7 +122,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 		{
             // Wait cursor while the mech lists may be rebuilt. On the null data manager path it is
             // never reset.
-            tabControl1.Cursor = Cursors.WaitCursor;
+            tabValueSets.Cursor = Cursors.WaitCursor;
 			if ( dataManager == null )
 			{
 				MessageBox.Show( this, EPS_Wizard.Properties.Resources.TXT_DataError, EPS_Wizard.Properties.Resources.TXT_InternalErrorCaption );
@@ -139,7 +139,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
 			{
 				CreateMechList();
 			}
-            tabControl1.Cursor = Cursors.Default;
+            tabValueSets.Cursor = Cursors.Default;
 			// show cursor
 			this.Cursor = Cursors.Default;
 
@@ -208,21 +208,17 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         /// <summary>
         /// Changes the inverted output corresponding to the value set
         /// </summary>
-        /// <param name="invOPNum"></param>
-        protected void changeInvertOutPut(int invOPNum)
+        /// <param name="valueSetIndex"></param>
+        protected void ChangeInvertOutput(int valueSetIndex)
         {
            
-            // The first ValueSet is discarded; the one at invOPNum is updated and put back at the
-            // same index, so position still matches the output.
-            ValueSet tmpValueSet = new ValueSet();
-            if (tmpValueSet == null)
-                return;
-            tmpValueSet = mar.ValueSets[invOPNum];
-            tmpValueSet.AllowInside = bchkInvertOutput[invOPNum];
+            // The value set at valueSetIndex is updated and put back at the same index, so
+            // position still matches the output.
+            ValueSet valueSet = mar.ValueSets[valueSetIndex];
+            valueSet.AllowInside = valueSetAllowInside[valueSetIndex];
             // Remove and then Insert at the same index keeps the other sets in place.
-            mar.ValueSets.Remove(mar.ValueSets[invOPNum]);
-            mar.ValueSets.Insert(invOPNum, tmpValueSet);
-            return;
+            mar.ValueSets.Remove(mar.ValueSets[valueSetIndex]);
+            mar.ValueSets.Insert(valueSetIndex, valueSet);
         }
 		protected void CreateMechList( int valueSetIndex )
 		{
@@ -292,27 +288,27 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 // The box is checked when the data manager set does not allow inside. Any
                 // exception, e.g. fewer than valueSetIndex+1 sets in the data manager, is
                 // swallowed and the box keeps its state.
-                bool chk = !dataManager.BasicEPSConfigData.MonitoringData.JointRangeMonitor.ValueSets[valueSetIndex].AllowInside;
-                this.bchkInvertOutput[valueSetIndex] = !chk;
+                bool inverted = !dataManager.BasicEPSConfigData.MonitoringData.JointRangeMonitor.ValueSets[valueSetIndex].AllowInside;
+                this.valueSetAllowInside[valueSetIndex] = !inverted;
                 switch ( valueSetIndex)
                 {
                     case 0:
                         // Setting Checked raises CheckedChanged when the value changes, and that
                         // handler writes AllowInside into mar.ValueSets[valueSetIndex]. That set
                         // exists because CreateMechList adds all five first.
-                        this.chkInvertOutput1.Checked = chk;
+                        this.chkInvertOutput1.Checked = inverted;
                         break;
                     case 1:
-                        this.chkInvertOutput2.Checked = chk;
+                        this.chkInvertOutput2.Checked = inverted;
                         break;
                     case 2:
-                        this.chkInvertOutput3.Checked = chk;
+                        this.chkInvertOutput3.Checked = inverted;
                         break;
                     case 3:
-                        this.chkInvertOutput4.Checked = chk;
+                        this.chkInvertOutput4.Checked = inverted;
                         break;
                     case 4:
-                        this.chkInvertOutput5.Checked = chk;
+                        this.chkInvertOutput5.Checked = inverted;
                         break;
                     default:
                         break;
@@ -326,7 +322,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             }
             // The new wizard set follows the box, which raises no CheckedChanged when it already
             // shows the setting.
-            mar.ValueSets[valueSetIndex].AllowInside = this.bchkInvertOutput[valueSetIndex];
+            mar.ValueSets[valueSetIndex].AllowInside = this.valueSetAllowInside[valueSetIndex];
 
             MechRobot mechRobot = dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit;
 
@@ -508,33 +504,33 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         {
           
             // Checked means inverted, so AllowInside is the opposite of the box.
-            this.bchkInvertOutput[0] = !chkInvertOutput1.Checked ;
-            changeInvertOutPut(0);
+            this.valueSetAllowInside[0] = !chkInvertOutput1.Checked ;
+            ChangeInvertOutput(0);
 
         }
 
         private void chkInvertOutput2_CheckedChanged(object sender, EventArgs e)
         {
-            this.bchkInvertOutput[1] = !chkInvertOutput2.Checked;
-            changeInvertOutPut(1);
+            this.valueSetAllowInside[1] = !chkInvertOutput2.Checked;
+            ChangeInvertOutput(1);
         }
 
         private void chkInvertOutput3_CheckedChanged(object sender, EventArgs e)
         {
-            this.bchkInvertOutput[2] = !chkInvertOutput3.Checked;
-            changeInvertOutPut(2);
+            this.valueSetAllowInside[2] = !chkInvertOutput3.Checked;
+            ChangeInvertOutput(2);
         }
 
         private void chkInvertOutput4_CheckedChanged(object sender, EventArgs e)
         {
-            this.bchkInvertOutput[3] = !chkInvertOutput4.Checked;
-            changeInvertOutPut(3);
+            this.valueSetAllowInside[3] = !chkInvertOutput4.Checked;
+            ChangeInvertOutput(3);
         }
 
         private void chkInvertOutput5_CheckedChanged(object sender, EventArgs e)
         {
-            this.bchkInvertOutput[4] = !chkInvertOutput5.Checked;
-            changeInvertOutPut(4);
+            this.valueSetAllowInside[4] = !chkInvertOutput5.Checked;
+            ChangeInvertOutput(4);
         }
         #endregion
         #region designer
@@ -546,7 +542,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WizConfigMAR));
-            this.tabControl1 = new System.Windows.Forms.TabControl();
+            this.tabValueSets = new System.Windows.Forms.TabControl();
             this.tabValueSet1 = new System.Windows.Forms.TabPage();
             this.pnlOutput1 = new System.Windows.Forms.Panel();
             this.chkInvertOutput1 = new System.Windows.Forms.CheckBox();
@@ -562,7 +558,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             this.tabValueSet5 = new System.Windows.Forms.TabPage();
             this.pnlOutput5 = new System.Windows.Forms.Panel();
             this.chkInvertOutput5 = new System.Windows.Forms.CheckBox();
-            this.tabControl1.SuspendLayout();
+            this.tabValueSets.SuspendLayout();
             this.tabValueSet1.SuspendLayout();
             this.tabValueSet2.SuspendLayout();
             this.tabValueSet3.SuspendLayout();
@@ -570,16 +566,16 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             this.tabValueSet5.SuspendLayout();
             this.SuspendLayout();
             // 
-            // tabControl1
+            // tabValueSets
             // 
-            this.tabControl1.Controls.Add(this.tabValueSet1);
-            this.tabControl1.Controls.Add(this.tabValueSet2);
-            this.tabControl1.Controls.Add(this.tabValueSet3);
-            this.tabControl1.Controls.Add(this.tabValueSet4);
-            this.tabControl1.Controls.Add(this.tabValueSet5);
-            resources.ApplyResources(this.tabControl1, "tabControl1");
-            this.tabControl1.Name = "tabControl1";
-            this.tabControl1.SelectedIndex = 0;
+            this.tabValueSets.Controls.Add(this.tabValueSet1);
+            this.tabValueSets.Controls.Add(this.tabValueSet2);
+            this.tabValueSets.Controls.Add(this.tabValueSet3);
+            this.tabValueSets.Controls.Add(this.tabValueSet4);
+            this.tabValueSets.Controls.Add(this.tabValueSet5);
+            resources.ApplyResources(this.tabValueSets, "tabValueSets");
+            this.tabValueSets.Name = "tabValueSets";
+            this.tabValueSets.SelectedIndex = 0;
             // 
             // tabValueSet1
             // 
@@ -680,9 +676,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.tabControl1);
+            this.Controls.Add(this.tabValueSets);
             this.Name = "WizConfigMAR";
-            this.tabControl1.ResumeLayout(false);
+            this.tabValueSets.ResumeLayout(false);
             this.tabValueSet1.ResumeLayout(false);
             this.tabValueSet2.ResumeLayout(false);
             this.tabValueSet3.ResumeLayout(false);

@@ -22,7 +22,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
         private System.Windows.Forms.Button btnGetSyncPos;
         private System.Windows.Forms.Panel panelMechs;
         private bool mechListValid;
-        private ComboBox comboBox1;
+        private ComboBox comboSyncMode;
         private CheckBox chkSwitchChannel;
 
         private void InitializeComponent()
@@ -39,7 +39,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             DRAVEVIO.Robotics.EPS.Controls.MechSyncPosConfigControl mechSyncPlaceHolder = new DRAVEVIO.Robotics.EPS.Controls.MechSyncPosConfigControl();
             mechSyncDummy = new DRAVEVIO.Robotics.EPS.Controls.MechSyncPosConfigControl();
             this.chkSwitchChannel = new System.Windows.Forms.CheckBox();
-            this.comboBox1 = new System.Windows.Forms.ComboBox();
+            this.comboSyncMode = new System.Windows.Forms.ComboBox();
             this.grpCycle.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numCheckCycleHours)).BeginInit();
             this.grpWarnTime.SuspendLayout();
@@ -143,22 +143,22 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             resources.ApplyResources(this.chkSwitchChannel, "chkSwitchChannel");
             this.chkSwitchChannel.Name = "chkSwitchChannel";
             // 
-            // comboBox1
+            // comboSyncMode
             // 
-            this.comboBox1.FormattingEnabled = true;
-            this.comboBox1.Items.AddRange(new object[] {
-            resources.GetString("comboBox1.Items"),
-            resources.GetString("comboBox1.Items1"),
-            resources.GetString("comboBox1.Items2")});
-            resources.ApplyResources(this.comboBox1, "comboBox1");
-            this.comboBox1.Name = "comboBox1";
-            this.comboBox1.SelectionChangeCommitted += new System.EventHandler(this.comboBox1_SelectionChangeCommitted);
+            this.comboSyncMode.FormattingEnabled = true;
+            this.comboSyncMode.Items.AddRange(new object[] {
+            resources.GetString("comboSyncMode.Items"),
+            resources.GetString("comboSyncMode.Items1"),
+            resources.GetString("comboSyncMode.Items2")});
+            resources.ApplyResources(this.comboSyncMode, "comboSyncMode");
+            this.comboSyncMode.Name = "comboSyncMode";
+            this.comboSyncMode.SelectionChangeCommitted += new System.EventHandler(this.comboSyncMode_SelectionChangeCommitted);
             // 
             // WizConfigSyncPos
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.comboBox1);
+            this.Controls.Add(this.comboSyncMode);
             this.Controls.Add(this.chkSwitchChannel);
             this.Controls.Add(this.grpSyncPos);
             this.Controls.Add(this.grpWarnTime);
@@ -294,15 +294,15 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // Maximum is still the designer value of 99, so it is set once.
             if (dataManager.BasicEPSConfigData.ConfigVersion.Equals("1.1.0"))
             {
-                if (numCheckCycleHours.Maximum.Equals(99m))
+                if (numCheckCycleHours.Maximum == 99)
                 {
                     numCheckCycleHours.Minimum = 12;
                     numCheckCycleHours.Maximum = 720;
                 }
                 chkSwitchChannel.Visible = false;
-                comboBox1.Visible = true;
+                comboSyncMode.Visible = true;
                 //check for combobox selection
-                if (comboBox1.SelectedIndex.Equals(2))
+                if (comboSyncMode.SelectedIndex == 2)
                 {
                     numPreWarnHours.Enabled = false;
                     syncDef.PreWarningSpecified = false;
@@ -318,7 +318,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             else
             {
                 chkSwitchChannel.Visible = true;
-                comboBox1.Visible = false;
+                comboSyncMode.Visible = false;
                 syncDef.PreWarningSpecified = true;
             }
             // A stored cycle outside the current Minimum..Maximum makes the Value setter throw. An
@@ -386,7 +386,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // control.
             DataBindings.Add("PreWarning", syncDef, "PreWarning", false, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged);
             chkSwitchChannel.DataBindings.Add("Checked", syncDef, "DualChannel", false, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged);
-            comboBox1.DataBindings.Add("SelectedIndex", syncDef, "SyncIndex", false, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged);
+            comboSyncMode.DataBindings.Add("SelectedIndex", syncDef, "SyncIndex", false, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged);
             mechListValid = true;
         }
 
@@ -419,7 +419,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             // ones are added.
             DataBindings.Clear();
             chkSwitchChannel.DataBindings.Clear();
-            comboBox1.DataBindings.Clear();
+            comboSyncMode.DataBindings.Clear();
         }
 
         public override bool OnCancel()
@@ -531,9 +531,9 @@ namespace DRAVEVIO.Robotics.EPS.Forms
             syncDef.Cycle = (int)numCheckCycleHours.Value;
         }
 
-        private void comboBox1_SelectionChangeCommitted(object sender, EventArgs e)
+        private void comboSyncMode_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            if (comboBox1.SelectedIndex.Equals(2))
+            if (comboSyncMode.SelectedIndex == 2)
             {
                 numPreWarnHours.Enabled = false;
                 syncDef.PreWarningSpecified = false;
@@ -547,7 +547,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
                 syncDef.PreWarningSpecified = true;
                 // The cycle is restored to 12 hours only when it was zeroed by the "off" mode. A
                 // nonzero cycle is kept as it is.
-                if (numCheckCycleHours.Value.Equals(0m))
+                if (numCheckCycleHours.Value == 0)
                 {
                     numCheckCycleHours.Enabled = true;
                     numCheckCycleHours.Minimum = 12;

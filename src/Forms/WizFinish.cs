@@ -18,7 +18,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
     private System.Windows.Forms.SaveFileDialog saveFileDlg;
     private System.Windows.Forms.GroupBox grpSafetyConfig;
     private System.Windows.Forms.GroupBox grpMotorCalibration;
-    private System.Windows.Forms.Button bntDownloadMotorCalib;
+    private System.Windows.Forms.Button btnDownloadMotorCalib;
     /// <summary>
     /// Required designer variable.
     /// </summary>
@@ -56,7 +56,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       this.saveFileDlg = new System.Windows.Forms.SaveFileDialog();
       this.grpSafetyConfig = new System.Windows.Forms.GroupBox();
       this.grpMotorCalibration = new System.Windows.Forms.GroupBox();
-      this.bntDownloadMotorCalib = new System.Windows.Forms.Button();
+      this.btnDownloadMotorCalib = new System.Windows.Forms.Button();
       this.btnSaveMotorCalib = new System.Windows.Forms.Button();
       this.TXT_MotorCalibDownloaded_Text = new DRAVEVIO.Robotics.EPS.Components.StringResourceComponent(this.components);
       this.TXT_MotorCalibDownloaded_Caption = new DRAVEVIO.Robotics.EPS.Components.StringResourceComponent(this.components);
@@ -101,17 +101,17 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       // grpMotorCalibration
       // 
       resources.ApplyResources(this.grpMotorCalibration, "grpMotorCalibration");
-      this.grpMotorCalibration.Controls.Add(this.bntDownloadMotorCalib);
+      this.grpMotorCalibration.Controls.Add(this.btnDownloadMotorCalib);
       this.grpMotorCalibration.Controls.Add(this.btnSaveMotorCalib);
       this.grpMotorCalibration.FlatStyle = System.Windows.Forms.FlatStyle.System;
       this.grpMotorCalibration.Name = "grpMotorCalibration";
       this.grpMotorCalibration.TabStop = false;
       // 
-      // bntDownloadMotorCalib
+      // btnDownloadMotorCalib
       // 
-      resources.ApplyResources(this.bntDownloadMotorCalib, "bntDownloadMotorCalib");
-      this.bntDownloadMotorCalib.Name = "bntDownloadMotorCalib";
-      this.bntDownloadMotorCalib.Click += new System.EventHandler(this.bntDownloadMotorCalib_Click);
+      resources.ApplyResources(this.btnDownloadMotorCalib, "btnDownloadMotorCalib");
+      this.btnDownloadMotorCalib.Name = "btnDownloadMotorCalib";
+      this.btnDownloadMotorCalib.Click += new System.EventHandler(this.btnDownloadMotorCalib_Click);
       // 
       // btnSaveMotorCalib
       // 
@@ -211,31 +211,31 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       if (dataManager.SafetyGrantOk)
       {
         this.btnDownload.Enabled = true;
-        this.bntDownloadMotorCalib.Enabled = dataManager.DownloadMotorCalibrationData;
+        this.btnDownloadMotorCalib.Enabled = dataManager.DownloadMotorCalibrationData;
       }
       else
       {
         this.btnDownload.Enabled = false;
-        this.bntDownloadMotorCalib.Enabled = false;
+        this.btnDownloadMotorCalib.Enabled = false;
       }
 
       // Set informative string about found mechunits
 
       string mechUnitString = "";
-      string delimitor = "";
+      string delimiter = "";
       
       //robot
       if (dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit.NoOfAxis > 0)
       {
         mechUnitString += dataManager.BasicEPSConfigData.MechUnitData.MechRobotUnit.Name;
-        delimitor = ", ";
+        delimiter = ", ";
       }
 
       //externalaxis
       foreach (BasicXML.MechSingle mechSingleUnit in dataManager.BasicEPSConfigData.MechUnitData.MechSingleUnits)
       {
-        mechUnitString += (delimitor + mechSingleUnit.Name);
-        delimitor = ", ";
+        mechUnitString += (delimiter + mechSingleUnit.Name);
+        delimiter = ", ";
       }
       
       this.textMechList.Text = EPS_Wizard.Properties.Resources.WizFinish_MechUnitInfo + "\r\n\r\n" + mechUnitString;
@@ -336,10 +336,10 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       }
 
       string readBack = string.Empty;
-      string CRC = string.Empty;
+      string htmlPath = string.Empty;
       try
       {
-        readBack = dataManager.BasicEPSSealData.Readback(ref CRC);
+        readBack = dataManager.BasicEPSSealData.Readback(ref htmlPath);
       }
       catch (System.Exception ex)
       {
@@ -350,7 +350,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       // cancel lets the download go ahead.
       if (readBack != string.Empty)
       {
-        DataDisplayDlg readBackData = new DataDisplayDlg(readBack, CRC);
+        DataDisplayDlg readBackData = new DataDisplayDlg(readBack, htmlPath);
         DialogResult dlgResult = readBackData.ShowDialog(this);
         readBackData.Dispose();
         if (dlgResult == DialogResult.Cancel)
@@ -422,7 +422,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       return fileDownloaded;
     }
 
-    private void bntDownloadMotorCalib_Click(object sender, System.EventArgs e)
+    private void btnDownloadMotorCalib_Click(object sender, System.EventArgs e)
     {
       // The cursor is reset on both paths before any message box, so it never stays as a wait
       // cursor behind a dialog.
@@ -468,7 +468,7 @@ namespace DRAVEVIO.Robotics.EPS.Forms
       BasicXML.Calibration.Motor motorDataToStore = dataManager.MotorCalibData.Clone() as BasicXML.Calibration.Motor;
       foreach (BasicXML.Calibration.MotorCalib mCal in motorDataToStore.MotorCalibrations)
       {
-        mCal.CalibrationOffset = mCal.Enabled == true ? mCal.CalibrationOffset : 0;
+        mCal.CalibrationOffset = mCal.Enabled ? mCal.CalibrationOffset : 0;
       }
       try
       {
